@@ -1,0 +1,8 @@
+namespace sytazo.tools.file
+{
+    internal interface IFileManager
+    {
+        void Dispose();
+        string readContent();
+    }
+}

@@ -1,0 +1,11 @@
+namespace sytazo.common.easchema
+{
+    public enum usystablesColumnType
+    {
+        DisplayName,
+        FromVer,
+        RelOrder,
+        TableName,
+        ToVer
+    }
+}

@@ -1,0 +1,7 @@
+namespace sytazo.test.settings
+{
+    interface ISettings
+    {
+        string Render();
+    }
+}

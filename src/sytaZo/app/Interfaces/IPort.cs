@@ -1,0 +1,9 @@
+using EA;
+
+namespace sytazo.app
+{
+    interface IPort
+    {
+        int CopyPorttoEmbeddedElement(Repository repository, Element srcPort, Element trgElt);
+    }
+}

@@ -1,0 +1,8 @@
+using sytazo.common;
+
+namespace sytazo.app.stats
+{
+    class ElementStats : IElementStats
+    {
+    }
+}
