@@ -11,12 +11,12 @@ namespace sytazo.tools.sql
     {
         void InitDBType(Repository repository);
 
-        void insertxrefRecord(Repository repository, string type, string description, string xrefid);
+        bool insertxrefRecord(Repository repository, string type, string description, string xrefid);
         void updateDiagramTreepos(Repository repository, string GUID, int treePosition);
         void updateClearDiagramTreepos(Repository repository, string GUID);
         void updateClearElementTreepos(Repository repository, string GUID);
         void updateClearElementListTreepos(Repository repository, string EltList);
-        void updatexrefDescription(Repository repository, string newDescription, string xrefid);
+        bool updatexrefDescription(Repository repository, string newDescription, string xrefid);
         bool deletexrefEASettings(Repository repository, string xrefid);
         void updateobjectPData_eaGUID(Repository repository, string pdatavalue, string elementGUID, int pdataNum);
 

@@ -483,13 +483,19 @@ namespace sytazo.tools.sql
 			return repository.SQLQuery(_sql);
 		}
 		
-		public void updatexrefDescription(EA.Repository repository, string newDescription, string xrefid)
+		public bool updatexrefDescription(EA.Repository repository, string newDescription, string xrefid)
 		{
+			if(string.IsNullOrEmpty(xrefid))
+			{
+				LoggerManager.Instance.DebugWriteLn("xrefid is empty!");
+				return false;
+			}
 			_sql = "UPDATE " + _dbmsManager.formatTableName(EADBTableType.t_xref);
 			_sql += " SET " + _dbmsManager.formatColumnName(t_xrefColumnType.Description) + " = '" + escapeSql(newDescription) + "'";
 			_sql += " WHERE " + _dbmsManager.formatColumnName(t_xrefColumnType.XrefID) + " = '" + escapeSql(xrefid) + "'";
 			LoggerManager.Instance.DebugWriteLn("QueryManager.updatexrefDescription query :" + _sql);
 			repository.Execute(_sql);
+			return true;
 		}
 		
         public bool deletexrefEASettings(EA.Repository repository, string xrefid)
@@ -531,8 +537,13 @@ namespace sytazo.tools.sql
             return true;
         }
 		
-		public void insertxrefRecord(EA.Repository repository, string type, string description, string xrefid)
+		public bool insertxrefRecord(EA.Repository repository, string type, string description, string xrefid)
 		{
+			if(string.IsNullOrEmpty(xrefid) || string.IsNullOrEmpty(type))
+			{
+				LoggerManager.Instance.DebugWriteLn("xrefid or type is empty!");
+				return false;
+			}
 			_sql = "INSERT INTO " + _dbmsManager.formatTableName(EADBTableType.t_xref);
 			_sql += " (" + _dbmsManager.formatColumnName(t_xrefColumnType.XrefID);
 			_sql += "," + _dbmsManager.formatColumnName(t_xrefColumnType.Type);
@@ -540,6 +551,7 @@ namespace sytazo.tools.sql
 			_sql += " VALUES ('" + escapeSql(xrefid) + "','" + escapeSql(type) + "','" + escapeSql(description) + "')";
 			LoggerManager.Instance.DebugWriteLn("QueryManager.insertxrefRecord query :" + _sql);
 			repository.Execute(_sql);
+			return true;
 		}
 		
 		public void insertxrefRecordExtended(EA.Repository repository, string name, string type, string visibility, string description, string clientguid)

@@ -57,7 +57,7 @@ namespace sytazo.tools.registry
 				RegistryKey RegKey = Registry.CurrentUser.OpenSubKey(Path);
 				if (RegKey != null)
 				{
-					if (reg_type == RegType.LocalMachine)
+					if (reg_type == RegType.REG_SZ)
 					{
 						object value = RegKey.GetValue(Key);
 						if (value != null)

@@ -37,6 +37,7 @@ namespace sytazo.common
     public enum SytaZoFeaturesMenu
     {
         SORT_ALIAS = 0,
+        SORT_DEFAULT = SORT_ALIAS,
         SORT_TGV,
         SORT_STEREOTYPE,
         SORT_NAME,

@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+
+namespace sytazo.tools.file
+{
+    /// <summary>
+    /// Writes an exception (message, source, stack, data, type and time) to its own file under the user's sytaZo folder
+    /// </summary>
+    internal class ExceptionFileLog
+    {
+        public ExceptionFileLog(Exception ex)
+        {
+            try
+            {
+                string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "sytaZo");
+                Directory.CreateDirectory(folder);
+                string file = Path.Combine(folder, "sytazo_exception_" + DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss") + ".log");
+                File.WriteAllText(file, $"Time: {DateTime.Now:yyyy-MM-dd HH:mm:ss}{Environment.NewLine}" +
+                    $"Type: {ex.GetType().FullName}{Environment.NewLine}" +
+                    $"Exception: {ex.Message}{Environment.NewLine}" +
+                    $"Source: {ex.Source}{Environment.NewLine}" +
+                    $"Stack: {ex.StackTrace}{Environment.NewLine}" +
+                    $"Data: {ex.Data}{Environment.NewLine}");
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
