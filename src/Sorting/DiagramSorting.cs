@@ -56,7 +56,7 @@ namespace sytazo.app.sorting
                 if (sytaZoParams.GenAliasParams.ElementsOption == DiagramGenAliasFilteringOptions.IGNORE)
                 {
                     List<Element> exEltList = eltSorting.getExternalElements(repository, diagram);
-                    eltSorting.clearDiagramElements(repository, diagram, ct);
+                    eltSorting.clearDiagramElements(repository, diagram, exEltList, ct);
                     return true;
                 }
                 if (!eltSorting.verifyElementsInSamePkg(repository, diagram))
@@ -98,7 +98,7 @@ namespace sytazo.app.sorting
                 return true;
             }
 
-            if (sytaZoParams.GenAliasParams.ElementsOption == DiagramGenAliasFilteringOptions.CLASSIFIER_NO_EFFECT /* 0 : defaut*/)
+            if (sytaZoParams.GenAliasParams.ElementsOption == DiagramGenAliasFilteringOptions.ABORT /* 0 : defaut*/)
             {
                 if (!eltSorting.verifyElementsInSamePkg(repository, diagram, sytaZoParams.GenAliasParams.SelectedObjectType))
                 {

@@ -117,6 +117,24 @@ namespace EA
             }
         }
 
+        public Collection Attributes
+        {
+            get
+            {
+                return new Collection(() => Repo.ReadRows("SELECT * FROM t_attribute WHERE Object_ID = @p0 ORDER BY ID", ElementID)
+                    .ConvertAll<object>(r => new Attribute(r)));
+            }
+        }
+
+        public Collection Methods
+        {
+            get
+            {
+                return new Collection(() => Repo.ReadRows("SELECT * FROM t_operation WHERE Object_ID = @p0 ORDER BY OperationID", ElementID)
+                    .ConvertAll<object>(r => new Method()));
+            }
+        }
+
         List<object> Load(string sql)
         {
             return Repo.ReadRows(sql, ElementID).ConvertAll<object>(r => new Element(Repo, r));
@@ -209,6 +227,11 @@ namespace EA
         internal string Property { get { return Convert.ToString(_values["Property"]); } }
 
         public string Value { get { return Convert.ToString(_values["Value"]); } }
+    }
+
+    public class Method
+    {
+        internal Method() { }
     }
 
     public class Attribute

@@ -13,6 +13,7 @@ CREATE TABLE t_connector (Connector_ID INTEGER PRIMARY KEY, Name TEXT, Direction
   Start_Object_ID INTEGER DEFAULT 0, End_Object_ID INTEGER DEFAULT 0, SourceCard TEXT, SourceRole TEXT, SourceIsAggregate INTEGER DEFAULT 0,
   DestCard TEXT, DestRole TEXT, DestIsAggregate INTEGER DEFAULT 0, ea_guid TEXT);
 CREATE TABLE t_attribute (ID INTEGER PRIMARY KEY, Object_ID INTEGER DEFAULT 0, Name TEXT, Stereotype TEXT, ea_guid TEXT);
+CREATE TABLE t_operation (OperationID INTEGER PRIMARY KEY, Object_ID INTEGER DEFAULT 0, Name TEXT, ea_guid TEXT);
 CREATE TABLE t_objectproperties (PropertyID INTEGER PRIMARY KEY, Object_ID INTEGER DEFAULT 0, Property TEXT, Value TEXT, ea_guid TEXT);
 CREATE TABLE t_xref (XrefID TEXT, Name TEXT, Type TEXT, Visibility TEXT, Namespace TEXT, Requirement TEXT, Behavior TEXT, Client TEXT, Description TEXT);
 CREATE TABLE t_document (DocID TEXT, ElementID TEXT, BinContent BLOB);

@@ -16,10 +16,13 @@ namespace sytazo.Tests
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), "sytazo_" + Guid.NewGuid().ToString("N") + ".qea");
 
-        public TestModel()
+        public TestModel(string login = null)
         {
             Repo = new Repository();
-            Repo.OpenFile(_file);
+            if (login == null)
+                Repo.OpenFile(_file);
+            else
+                Repo.OpenFile2(_file, login, "");
             LoggerManager.Instance.SetLogger("0", Repo);
             QueryManager.Instance.InitDBType(Repo);
             foreach (Package p in Repo.Models)
@@ -46,6 +49,24 @@ namespace sytazo.Tests
             e.Alias = alias;
             e.Update();
             return e;
+        }
+
+        public Element AddChild(Element parent, string name, string type = "Class", string stereotype = "", string alias = "")
+        {
+            Element e = AddElement(Repo.GetPackageByID(parent.PackageID), name, type, stereotype, alias);
+            Repo.Execute("UPDATE t_object SET ParentID = " + parent.ElementID + " WHERE Object_ID = " + e.ElementID);
+            return Repo.GetElementByID(e.ElementID);
+        }
+
+        public void Tag(Element e, string name, string value)
+        {
+            Repo.Execute("INSERT INTO t_objectproperties (Object_ID, Property, Value) VALUES (" + e.ElementID + ", '" + name + "', '" + value + "')");
+        }
+
+        /// <summary>The tree positions of the elements, read again from the model.</summary>
+        public int[] TreePositions(params Element[] elements)
+        {
+            return System.Array.ConvertAll(elements, e => Repo.GetElementByID(e.ElementID).TreePos);
         }
 
         public Diagram AddDiagram(Package pkg, string name, string type = "Logical")

@@ -304,7 +304,7 @@ namespace sytazo.app
                             
                             // Diagram 2 log colors, A.K.A new
                             msgText = "Diagram 2 border: ";
-                            if (font1 == defaultColor) {
+                            if (border2 == defaultColor) {
                                 msgText += "default";
                             }
                             else if (border2 == greenColor) {
@@ -396,7 +396,6 @@ namespace sytazo.app
                                 diagramCompare.Stereotype = xDiagram.Stereotype;
                                 diagramCompare.Update();
                                 executionTracer.Add("[" + DateTime.Now.ToString("HH:mm:ss") + "] Comparison result diagram created: '" + diagramCompare.Name + "'");
-                                compareList.Items.Refresh();
 
                                 // Connectors in X and Y diagrams, separated by routes
                                 Dictionary<string, EA.DiagramLink> xRoutes = new Dictionary<string, EA.DiagramLink>();

@@ -4,7 +4,6 @@ using System;
 namespace sytazo.app.breadcrumb
 {
     using common;
-    using common.interfaces;
     using EA;
     using Element = EA.Element;
 

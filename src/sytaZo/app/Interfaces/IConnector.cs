@@ -3,12 +3,8 @@ using System.Collections.Generic;
 
 namespace sytazo.app
 {
-    using view.models;
     using common;
     using security;
-    using common.interfaces;
-    using abstraction;
-    using view;
 
     interface IConnector
     {

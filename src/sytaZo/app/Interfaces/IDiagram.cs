@@ -5,13 +5,11 @@ namespace sytazo.app
 {
     using breadcrumb;
     using common;
-    using abstraction;
     using EA;
     using sorting;
     using security;
     using System.Windows.Controls;
     using System.Threading;
-    using Controls;
 
 
     interface IDiagram

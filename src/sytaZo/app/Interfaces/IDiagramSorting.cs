@@ -5,7 +5,6 @@ using System.Windows.Controls;
 
 namespace sytazo.app.sorting
 {
-    using view.models;
     using common;
 
     using EA;

@@ -5,10 +5,8 @@ namespace sytazo.app
     using EA;
     using sorting;
     using security;
-    using Controls;
     using System.Collections.Generic;
     using System;
-    using sytazo.app.abstraction;
     using Microsoft.Win32;
     using System.Windows.Forms;
     using System.Windows;

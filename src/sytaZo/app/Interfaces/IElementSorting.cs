@@ -8,7 +8,6 @@ namespace sytazo.app.sorting
 {
     using common;
 
-    using sytazo.common.interfaces;
     using EA;
     using Attribute = EA.Attribute;
     using Connector = EA.Connector;
@@ -42,6 +41,7 @@ namespace sytazo.app.sorting
         void generateElementAliasByDiagramOrder(Repository repository, Diagram diagram, SortingCriteriaType sortingCriteria, String order, List<Element> externals, List<String> limitedStereotypes, bool refreshBrowser, CancellationToken ct);
 
         void clearDiagramElements(Repository repository, Diagram diagram, CancellationToken ct);
+        void clearDiagramElements(Repository repository, Diagram diagram, List<Element> externals, CancellationToken ct);
         void sortDiagrams(Repository repository, Element element, bool refreshBrowser, CancellationToken ct);
     }
 }

@@ -6,7 +6,6 @@ namespace sytazo.app.findindiagram
 {
     using EA;
     using common;
-    using sytazo.app.view.models;
 
     interface IFindInDiagrams
     {

@@ -8,8 +8,6 @@ namespace sytazo.app
     using stats;
     using EA;
     using sytazo.common;
-    using sytazo.app.view.models;
-    using sytazo.common.interfaces;
     using System.Threading;
 
     internal interface IPackage

@@ -3,7 +3,6 @@ namespace sytazo.app.sysml
     using EA;
     using System;
     using System.Collections.Generic;
-    using view.models;
     using System.Threading;
 
     internal interface ISysML

@@ -333,7 +333,7 @@ namespace sytazo.app.sorting
                     if (elt.Elements.Count > 0)
                     {
                         LoggerManager.Instance.DebugWriteLn("sortElements - sub elements enabled, processing element " + elt.Name + " - guid " + elt.ElementGUID);
-                        new ElementSorting().sortElements(repository, elt, sortingCriteria, refreshBrowser, ct);
+                        new ElementSorting().sortElements(repository, elt, sortingCriteria, optional1, refreshBrowser, ct);
                     }
                     if (ct.IsCancellationRequested)
                     {
@@ -745,7 +745,7 @@ namespace sytazo.app.sorting
                 EA.Element elt = repository.GetElementByID(dgObj.ElementID);
                 foreach(EA.Element extElt in externals)
                 {
-                    if (extElt == elt)
+                    if (extElt.ElementID == elt.ElementID)
                     {
                         isExternal = true;
                     }

@@ -1,5 +1,4 @@
 using sytazo.common;
-using sytazo.tools.dialogs;
 using sytazo.tools.logger;
 using sytazo.tools.sql;
 using System;

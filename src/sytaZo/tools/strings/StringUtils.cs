@@ -76,7 +76,7 @@ namespace sytazo.tools.strings
             if (findfrom.Length == 0 || findto.Length == 0)
                 return "";
             int start = src.IndexOf(findfrom);
-            int end = src.IndexOf(findto, start + findfrom.Length);
+            int end = start < 0 ? -1 : src.IndexOf(findto, start + findfrom.Length);
             if (start < 0 || end < 0)//Makes sure the substrings are actually there
                 return "";
             return src.Substring(start + findfrom.Length, end - start - findfrom.Length);

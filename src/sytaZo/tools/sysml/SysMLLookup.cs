@@ -5,11 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using ICSharpCode.SharpZipLib.Zip;
 using System.IO;
 using System.Threading;
-using sytazo.tools.interop;
-using sytazo.tools.dialogs;
 
 namespace sytazo.app.sysml
 {
