@@ -8,28 +8,16 @@ using EA;
 
 using sytazo.app;
 using sytazo.common;
-using sytazo.tools.packageview;
 using sytazo.tools.sql;
 using sytazo.tools.logger;
 using sytazo.tools.msgbox;
-using sytazo.tools.threading;
-using sytazo.tools.generateAliases;
-using sytazo.tools.clearAliases;
-using sytazo.tools.sysMLSynchronizer;
 using sytazo.tools.hotkey;
 using sytazo.gui.wpf;
-using sytazo.tools.generateCode;
 using sytazo.tools.zip;
-using sytazo.tools.breadcrumb;
 using sytazo.tools.diagram;
-using sytazo.tools.compareDiagrams;
 using sytazo.tools.parameters;
-using sytazo.tools.guids;
-using sytazo.tools.darg;
 using sytazo.tools.random;
-using sytazo.tools.findLocks;
 
-using sytazo.tools.common;
 
 
 // This manager is to follow open screen requests from UI
@@ -557,7 +545,7 @@ namespace sytazo.gui.route
                         }
                         else
                         {
-                            if (isPackageLocked == LockedTypes.VersionControl)
+                            if (isPackageLocked == LockedTypes.VC_Package)
                             {
                                 MsgBox.Instance.showMsgBox(errorMessagePkgVCLocked);
                             }
@@ -857,7 +845,7 @@ namespace sytazo.gui.route
                                  newDiagObj.bottom));
 
                             styleexRandomVal = diagram.StyleEx;
-                            styleexRandomVal = styleexRandomVal + styleexRandomVal + "OPTIONS_" + randomVal + "=AIG=" + contextElt.ElementGUID + ":";
+                            styleexRandomVal = styleexRandomVal + "OPTIONS_" + randomVal + "=AIG=" + contextElt.ElementGUID + ":";
 
                             LoggerManager.Instance.DebugWriteLn("FormRouteManager ADD_IMG_ASSET new diag styleex: " + styleexRandomVal);
                             diagram.StyleEx = styleexRandomVal;

@@ -566,7 +566,7 @@ namespace sytazo.gui.wpf
 
             if (ComboBox_ObjectType.SelectedIndex > -1)
             {
-                sytaZoParams.GenAliasParams.SelectedObjectType = ComboBox_ObjectType.SelectedValue.ToString();
+                sytaZoParams.GenAliasParams.SelectedObjectType = ComboBox_ObjectType.SelectedValue.ToString() == "All" ? "" : ComboBox_ObjectType.SelectedValue.ToString();
             }
 
             LoggerManager.Instance.DebugWriteLn("Saving Params with ComboBox_ExtEltOptions.SelectedValue = " + ComboBox_ExtEltOptions.SelectedValue.ToString());

@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using sytazo.app;
 using sytazo.common;
+using sytazo.tools.configfile;
 using sytazo.tools.parameters;
 using Xunit;
 
@@ -51,6 +54,37 @@ namespace sytazo.Tests
                 Assert.Contains("Identify and sort integers within string values: Enabled", rendering);
                 Assert.Contains("Sort numbering sequences: Enabled", rendering);
                 Assert.Contains("Sort sub elements: Disabled", rendering);
+            }
+        }
+    
+        [Fact]
+        public void AddinFlagsAreSavedPerUserAndAMissingFileGivesTheDefaults()
+        {
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "sytaZo", "sytazo_settings.xml");
+            string kept = File.Exists(file) ? File.ReadAllText(file) : null;
+            try
+            {
+                File.Delete(file);
+                var defaults = new AddinSettings();
+                Assert.True(defaults.IsHotKeyEnabled);
+                Assert.True(defaults.IsSysMLEnabled);
+                Assert.True(defaults.IsFindInAllDiagramsFullPathEnabled);
+
+                new AddinSettings { IsHotKeyEnabled = false, IsFindInAllDiagramsFullPathEnabled = false }.SaveSettings();
+                var read = new AddinSettings();
+                Assert.False(read.IsHotKeyEnabled);
+                Assert.True(read.IsSysMLEnabled);
+                Assert.False(read.IsFindInAllDiagramsFullPathEnabled);
+
+                File.WriteAllText(file, "not a settings file");
+                Assert.True(new AddinSettings().IsHotKeyEnabled);
+            }
+            finally
+            {
+                if (kept == null)
+                    File.Delete(file);
+                else
+                    File.WriteAllText(file, kept);
             }
         }
     }

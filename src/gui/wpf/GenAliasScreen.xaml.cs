@@ -544,7 +544,7 @@ namespace sytazo.gui.wpf
                 }
                 if (ComboBox_ObjectType.SelectedIndex > -1)
                 {
-                    tempSytaZoParams.GenAliasParams.SelectedObjectType = ComboBox_ObjectType.SelectedValue.ToString();
+                    tempSytaZoParams.GenAliasParams.SelectedObjectType = ComboBox_ObjectType.SelectedValue.ToString() == "All" ? "" : ComboBox_ObjectType.SelectedValue.ToString();
                 }
                 if (ComboBox_ExtEltOptions.SelectedIndex > -1)
                 {

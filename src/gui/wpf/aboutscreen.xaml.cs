@@ -33,13 +33,13 @@ namespace sytazo.gui.wpf
             txt += @"Features include elements and diagrams sorting, generate aliases, diagram breadcrumb trail, find in all diagrams, SysML helpers, ";
             txt += @"image asset support, compare diagrams, manage visible relations, etc.";
             this.sytaZoDescription.Text = txt;
-            this.logo.Source = WPFHelper.Instance.ConvertImage(Resources.ea_utils_logo);
-            this.user.Source = WPFHelper.Instance.ConvertImage(Resources.user);
-            this.home.Source = WPFHelper.Instance.ConvertImage(Resources.home);
-            this.blog.Source = WPFHelper.Instance.ConvertImage(Resources.pencil2);
-            this.support.Source = WPFHelper.Instance.ConvertImage(Resources.mail);
-            this.twitter.Source = WPFHelper.Instance.ConvertImage(Resources.twitter);
-            this.youtube.Source = WPFHelper.Instance.ConvertImage(Resources.youtube);
+            this.logo.Source = WPFHelper.Instance.ConvertImage(Properties.Resources.ea_utils_logo);
+            this.user.Source = WPFHelper.Instance.ConvertImage(Properties.Resources.user);
+            this.home.Source = WPFHelper.Instance.ConvertImage(Properties.Resources.home);
+            this.blog.Source = WPFHelper.Instance.ConvertImage(Properties.Resources.pencil2);
+            this.support.Source = WPFHelper.Instance.ConvertImage(Properties.Resources.mail);
+            this.twitter.Source = WPFHelper.Instance.ConvertImage(Properties.Resources.twitter);
+            this.youtube.Source = WPFHelper.Instance.ConvertImage(Properties.Resources.youtube);
         }
 
         private void OpenSite(object sender, MouseButtonEventArgs e)

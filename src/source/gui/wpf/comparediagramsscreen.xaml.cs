@@ -143,7 +143,6 @@ namespace sytazo.gui.wpf
 			LoggerManager.Instance.DebugWriteLn( "RunProcess START" );
 			returnLogs = this._sytaZoDiag.runCompareDiagrams( this._repo, this._diag, this._linkCompareValue1,
 				this._linkCompareValue2, this.compareLogs, ct );
-			this.compareLogs.Items.Refresh();
 			this._isThreadRunning = false;
 			LoggerManager.Instance.DebugWriteLn( "RunProcess END" );
 			return returnLogs;

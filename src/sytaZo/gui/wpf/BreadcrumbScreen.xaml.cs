@@ -2,7 +2,6 @@ using EA;
 
 using sytazo.app;
 using sytazo.common;
-using sytazo.EARepo;
 using sytazo.tools.gui;
 using sytazo.tools.hotkey;
 using sytazo.tools.links;

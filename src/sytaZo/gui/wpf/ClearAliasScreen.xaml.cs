@@ -1,6 +1,5 @@
 using sytazo.app;
 using sytazo.common;
-using sytazo.tools.EA;
 using sytazo.tools.gui;
 using sytazo.tools.hotkey;
 using sytazo.tools.links;

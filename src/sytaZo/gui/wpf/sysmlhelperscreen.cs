@@ -57,7 +57,7 @@ namespace sytazo.gui.wpf
             _diag = null;
             _pkg = pkg;
             _elt = null;
-            _parentPkg = _repo.GetPackageByID(_pkg.PackageID);
+            _parentPkg = _repo.GetPackageByID(_pkg.ParentID);
 
             txtSelected.Text += "Selected package: [" + _pkg.Name + "] under package [" + _parentPkg.Name + "]";
         }
@@ -92,7 +92,7 @@ namespace sytazo.gui.wpf
             _diag = null;
             _pkg = pkg;
             _elt = null;
-            _parentPkg = _repo.GetPackageByID(_pkg.PackageID);
+            _parentPkg = _repo.GetPackageByID(_pkg.ParentID);
 
             txtSelected.Text += "Selected package: [" + _pkg.Name + "] under package [" + _parentPkg.Name + "]";
         }

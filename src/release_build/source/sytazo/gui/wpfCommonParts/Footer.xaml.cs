@@ -4,7 +4,6 @@ namespace sytazo.gui.wpfCommonParts {
     using System.Windows.Threading;
     using EA;
     using sytazo.common;
-    using sytazo.modelExplorer;
     using sytazo.tools.links;
 
     /// <summary>

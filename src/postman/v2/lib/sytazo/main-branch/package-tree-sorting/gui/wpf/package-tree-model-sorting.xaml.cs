@@ -180,7 +180,7 @@ namespace sytazo.gui.wpf
                 }
 
                 WPFTreeViewItem subPkgNode = new WPFTreeViewItem(this, parentPkgNode);
-                subPkgNode.PopulateNode("", "TreeItem", "", subPkg.PackageGUID, _pkg.PackageID, nodeTitle, level, false);
+                subPkgNode.PopulateNode("", "TreeItem", "", subPkg.PackageGUID, subPkg.PackageID, nodeTitle, level, false);
 
                 if (bIsLocked)
                 {
