@@ -25,6 +25,23 @@ namespace sytazo.addintests.scenarios
             _isValid = true;
         }
 
+        public TestScenarios(Repository repository, Diagram diagram): base(repository, "", "", "", true)
+        {
+            _testRunPrefix = "Test Run_";
+            _repo = repository;
+            string steps = "";
+            foreach (DiagramObject diagramObject in diagram.DiagramObjects)
+            {
+                Element testCase = repository.GetElementByID(diagramObject.ElementID);
+                if (testCase.Stereotype == "testcase" && !string.IsNullOrEmpty(testCase.Notes))
+                {
+                    steps += repository.GetFormatFromField("TXT", testCase.Notes);
+                }
+            }
+            _fileContent = "<TestCase>" + steps + "</TestCase>";
+            _isValid = steps.Length > 0;
+        }
+
         public bool IsValid()
         {
             return _isValid;

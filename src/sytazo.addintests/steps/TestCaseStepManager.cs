@@ -12,12 +12,16 @@ using System.Collections.Generic;
 using System.Linq;
 using sytazo.tools.parameters;
 using sytazo.test.settings;
-using sytazo.test.settings.generateAlias;
 
 namespace sytazo.addintests.steps
 {
     class TestCaseStepManager : eatests.steps.TestCaseStepManager
     {
+        private SytazoParameters _sytaZoParams;
+        private ISytaZoParametersManager _sytaZoParamsManager;
+        private GenerateAliasTestSettings _generate_alias_settings;
+        private SortingTestSettings _sorting_settings;
+        private BreadcrumbTestSettings _bcrumb_settings;
 
         public TestCaseStepManager(Repository repo, Package seqDiagramCasepkg) : base(repo, seqDiagramCasepkg, "sytaZo", true)
         {

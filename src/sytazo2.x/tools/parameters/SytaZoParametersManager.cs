@@ -484,6 +484,7 @@ namespace sytazo.tools.parameters
 			sytazoparams.SortByParams.IsSortingCaseSensitive = sorting_settings.IsSortingCaseSensitive;
 			sytazoparams.SortByParams.IsSortIntInStringValues =  sorting_settings.SortIntInStringValues;
 			sytazoparams.SortByParams.IsSortNumberingSeq = sorting_settings.IsSortNumberingSeq;
+			sytazoparams.SortByParams.SortSubElements = sorting_settings.SortSubElements;
 		}
 		
 		
