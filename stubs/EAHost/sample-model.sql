@@ -1,0 +1,36 @@
+-- Sample model for EAHost (stubs/EAHost): a package tree with elements, two diagrams, a connector,
+-- an «Image» element with a zipped picture and a SysML mapping diagram. Run into a new model file:
+-- the root package 'Model' (Package_ID 1) is already there.
+INSERT INTO t_package (Package_ID, Name, Parent_ID, IsControlled, ea_guid) VALUES
+ (2, 'Plant', 1, 0, '{5A3C0000-0000-4000-8000-000000000002}'), (3, 'Requirements', 2, 0, '{5A3C0000-0000-4000-8000-000000000003}'), (4, 'SysML', 2, 0, '{5A3C0000-0000-4000-8000-000000000004}');
+INSERT INTO t_object (Object_ID, Object_Type, Name, Alias, Stereotype, Package_ID, ParentID, PDATA1, CreatedDate, ModifiedDate, ea_guid) VALUES
+ (1, 'Package', 'Plant', NULL, NULL, 1, 0, '2', '2025-01-10 09:00:00', '2025-01-10 09:00:00', '{5A3C0000-0000-4000-8000-000000000002}'),
+ (2, 'Package', 'Requirements', NULL, NULL, 2, 0, '3', '2025-01-10 09:00:00', '2025-01-10 09:00:00', '{5A3C0000-0000-4000-8000-000000000003}'),
+ (3, 'Package', 'SysML', NULL, NULL, 2, 0, '4', '2025-01-10 09:00:00', '2025-01-10 09:00:00', '{5A3C0000-0000-4000-8000-000000000004}'),
+ (10, 'Class', 'Pump', 'P2', NULL, 2, 0, NULL, '2025-01-11 09:00:00', '2025-01-11 09:00:00', '{5A3C0000-0000-4000-8000-000000000010}'),
+ (11, 'Class', 'Valve', 'P1', NULL, 2, 0, NULL, '2025-01-11 09:01:00', '2025-01-11 09:01:00', '{5A3C0000-0000-4000-8000-000000000011}'),
+ (12, 'Class', 'Tank', NULL, NULL, 2, 0, NULL, '2025-01-11 09:02:00', '2025-01-11 09:02:00', '{5A3C0000-0000-4000-8000-000000000012}'),
+ (13, 'Requirement', 'Flow rate 10', NULL, NULL, 3, 0, NULL, '2025-01-12 09:00:00', '2025-01-12 09:00:00', '{5A3C0000-0000-4000-8000-000000000013}'),
+ (14, 'Requirement', 'Flow rate 2', NULL, NULL, 3, 0, NULL, '2025-01-12 09:01:00', '2025-01-12 09:01:00', '{5A3C0000-0000-4000-8000-000000000014}'),
+ (15, 'Artifact', 'Logo', NULL, 'Image', 2, 0, NULL, '2025-01-13 09:00:00', '2025-01-13 09:00:00', '{5A3C0000-0000-4000-8000-000000000015}'),
+ (16, 'Class', 'Actuator', NULL, 'actuator', 4, 0, NULL, '2025-01-14 09:00:00', '2025-01-14 09:00:00', '{5A3C0000-0000-4000-8000-000000000016}'),
+ (17, 'Part', 'ActuatorPart', NULL, 'actuatorPart', 4, 0, NULL, '2025-01-14 09:01:00', '2025-01-14 09:01:00', '{5A3C0000-0000-4000-8000-000000000017}'),
+ (18, 'Class', 'Robot', NULL, 'system', 4, 0, NULL, '2025-01-14 09:02:00', '2025-01-14 09:02:00', '{5A3C0000-0000-4000-8000-000000000018}'),
+ (19, 'Part', 'arm', NULL, NULL, 4, 18, '{5A3C0000-0000-4000-8000-000000000016}', '2025-01-14 09:03:00', '2025-01-14 09:03:00', '{5A3C0000-0000-4000-8000-000000000019}');
+INSERT INTO t_xref (XrefID, Name, Type, Client, Description) VALUES
+ ('{5A3C0000-0000-4000-8000-000000000101}', 'Stereotypes', 'element property', '{5A3C0000-0000-4000-8000-000000000016}', '@STEREO;Name=block;FQName=SysML1.4::block;@ENDSTEREO;'),
+ ('{5A3C0000-0000-4000-8000-000000000102}', 'Stereotypes', 'element property', '{5A3C0000-0000-4000-8000-000000000018}', '@STEREO;Name=block;FQName=SysML1.4::block;@ENDSTEREO;');
+INSERT INTO t_connector (Connector_ID, Connector_Type, Start_Object_ID, End_Object_ID, ea_guid) VALUES
+ (1, 'Association', 10, 11, '{5A3C0000-0000-4000-8000-000000000201}'), (2, 'Dependency', 16, 17, '{5A3C0000-0000-4000-8000-000000000202}');
+INSERT INTO t_diagram (Diagram_ID, Package_ID, ParentID, Diagram_Type, Name, Author, Stereotype, StyleEx, Locked, CreatedDate, ModifiedDate, ea_guid) VALUES
+ (1, 2, 0, 'Logical', 'Plant overview', 'sample', NULL, 'ExcludeRTF=0;', 0, '2025-01-15 09:00:00', '2025-01-16 09:00:00', '{5A3C0000-0000-4000-8000-000000000301}'),
+ (2, 2, 0, 'Logical', 'Plant detail', 'sample', NULL, 'ExcludeRTF=0;', 0, '2025-01-15 10:00:00', '2025-01-15 11:00:00', '{5A3C0000-0000-4000-8000-000000000302}'),
+ (3, 4, 0, 'CompositeStructure', 'Stereotype mapping', 'sample', 'sytazo_sysml', NULL, 0, '2025-01-15 12:00:00', '2025-01-15 12:00:00', '{5A3C0000-0000-4000-8000-000000000303}'),
+ (4, 4, 0, 'CompositeStructure', 'Robot ibd', 'sample', NULL, 'MDGDgm=SysML1.4::InternalBlock;', 0, '2025-01-15 13:00:00', '2025-01-15 13:00:00', '{5A3C0000-0000-4000-8000-000000000304}');
+INSERT INTO t_diagramobjects (Diagram_ID, Object_ID, RectTop, RectLeft, RectRight, RectBottom, Sequence, ObjectStyle) VALUES
+ (1, 10, -20, 20, 120, -80, 1, NULL), (1, 11, -20, 220, 320, -80, 2, NULL), (1, 12, -150, 20, 120, -210, 3, NULL),
+ (2, 10, -20, 20, 120, -80, 1, NULL), (2, 12, -20, 220, 320, -80, 2, NULL),
+ (3, 16, -20, 20, 120, -80, 1, NULL), (3, 17, -20, 220, 320, -80, 2, NULL),
+ (4, 18, -20, 20, 320, -280, 1, NULL);
+INSERT INTO t_diagramlinks (DiagramID, ConnectorID, Style, Hidden) VALUES (1, 1, NULL, 0), (3, 2, NULL, 0);
+INSERT INTO t_document (DocID, ElementID, BinContent) VALUES ('{5A3C0000-0000-4000-8000-000000000401}', '{5A3C0000-0000-4000-8000-000000000015}', X'504B0304140000000800A7028B5DF91CF80587000000BC000000080000006C6F676F2E706E67EB0CF073E7E592E2626060E0F5F4700902D215401CC0C10424637FAADD0352CD9E2E8E2115B7DE5E70E46560E06059D09DE2B258F2ACD83976694E8FAF050A5C2EDD6E5B322E8AA1501D62BD19171709EA4A5D5CE4AA1C65B2C81524EAD20D12ED1003890AEA824495A340A28434FC4B663CBDF7B5CCFBA81466A073183C5DFD5CD63925340100504B01021403140000000800A7028B5DF91CF80587000000BC0000000800000000000000000000008001000000006C6F676F2E706E67504B0506000000000100010036000000AD0000000000');
