@@ -25,8 +25,6 @@ namespace EA
 
         internal int Id { get { return Int(_key); } }
 
-        internal bool IsChanged(string col) { return _changed.ContainsKey(col); }
-
         internal string Text(string col)
         {
             object v;
