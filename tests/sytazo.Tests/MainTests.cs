@@ -19,17 +19,13 @@ namespace sytazo.Tests
     public class MainTests : IDisposable
     {
         private const string Menu = "-&sytaZo";
-        private static readonly string SettingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "sytaZo", "sytazo_settings.xml");
-        private readonly string _keptSettings = File.Exists(SettingsFile) ? File.ReadAllText(SettingsFile) : null;
+        private readonly KeptSettingsFile _keptSettings = new KeptSettingsFile();
 
         public void Dispose()
         {
             foreach (string name in new[] { "Logtype", "RunInternalTests", "DonateLink", "DebugMenu" })
                 LoggingTests.SetRegistry(name, null);
-            if (_keptSettings == null)
-                File.Delete(SettingsFile);
-            else
-                File.WriteAllText(SettingsFile, _keptSettings);
+            _keptSettings.Dispose();
         }
 
         private static Main Connect(TestModel model, bool hotKeys = false, bool sysml = true)

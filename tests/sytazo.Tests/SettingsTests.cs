@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using sytazo.app;
 using sytazo.common;
@@ -60,11 +59,9 @@ namespace sytazo.Tests
         [Fact]
         public void AddinFlagsAreSavedPerUserAndAMissingFileGivesTheDefaults()
         {
-            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "sytaZo", "sytazo_settings.xml");
-            string kept = File.Exists(file) ? File.ReadAllText(file) : null;
-            try
+            using (new KeptSettingsFile())
             {
-                File.Delete(file);
+                File.Delete(KeptSettingsFile.Path);
                 var defaults = new AddinSettings();
                 Assert.True(defaults.IsHotKeyEnabled);
                 Assert.True(defaults.IsSysMLEnabled);
@@ -76,15 +73,8 @@ namespace sytazo.Tests
                 Assert.True(read.IsSysMLEnabled);
                 Assert.False(read.IsFindInAllDiagramsFullPathEnabled);
 
-                File.WriteAllText(file, "not a settings file");
+                File.WriteAllText(KeptSettingsFile.Path, "not a settings file");
                 Assert.True(new AddinSettings().IsHotKeyEnabled);
-            }
-            finally
-            {
-                if (kept == null)
-                    File.Delete(file);
-                else
-                    File.WriteAllText(file, kept);
             }
         }
     }

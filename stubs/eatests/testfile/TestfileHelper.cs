@@ -44,8 +44,8 @@ namespace eatests.testfile
                 {
                     foreach (XmlElement setting in Children(group, "settings"))
                     {
-                        string valueName = Text(setting, "type").Trim().ToLowerInvariant() == "bool" ? "bValue"
-                            : Text(setting, "type").Trim().ToLowerInvariant() == "int" ? "iValue" : "sValue";
+                        string type = Text(setting, "type").Trim().ToLowerInvariant();
+                        string valueName = type == "bool" ? "bValue" : type == "int" ? "iValue" : "sValue";
                         step.settings.Add(new AddinSettings(Text(group, "name").Trim(), Text(setting, "name").Trim(), Text(setting, valueName)));
                     }
                 }
