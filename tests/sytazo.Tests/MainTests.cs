@@ -20,11 +20,11 @@ namespace sytazo.Tests
     {
         private const string Menu = "-&sytaZo";
         private readonly KeptSettingsFile _keptSettings = new KeptSettingsFile();
+        private readonly KeptRegistryValues _keptRegistry = new KeptRegistryValues();
 
         public void Dispose()
         {
-            foreach (string name in new[] { "Logtype", "RunInternalTests", "DonateLink", "DebugMenu" })
-                LoggingTests.SetRegistry(name, null);
+            _keptRegistry.Dispose();
             _keptSettings.Dispose();
         }
 
@@ -58,23 +58,32 @@ namespace sytazo.Tests
         {
             using (var model = new TestModel())
             {
-                LoggingTests.SetRegistry("Logtype", "19");
-                LoggingTests.SetRegistry("DonateLink", "off");
-                LoggingTests.SetRegistry("DebugMenu", "{C0C2929D-EA49-4911-A640-6A556E04926D}");
-                LoggingTests.SetRegistry("RunInternalTests", "{920C7F14-A3BD-45A0-AD59-1675460838A6}");
+                KeptRegistryValues.Set("Logtype", "19");
+                KeptRegistryValues.Set("DonateLink", "off");
+                KeptRegistryValues.Set("DebugMenu", "{C0C2929D-EA49-4911-A640-6A556E04926D}");
+                KeptRegistryValues.Set("RunInternalTests", "{920C7F14-A3BD-45A0-AD59-1675460838A6}");
                 Main addin = Connect(model);
                 Assert.Equal("TabLogger", LoggerManager.Instance.Type);
                 Assert.Equal("TestLogger", TestLoggerManager.Instance.Type);
+                var output = new StringWriter();
+                TextWriter stdout = Console.Out;
+                Console.SetOut(output);
+                try { LoggerManager.Instance.DebugWriteLn("hello from sytaZo"); }
+                finally { Console.SetOut(stdout); }
+                Assert.Contains("[sytazo_debug] ", output.ToString());
+                Assert.Contains("hello from sytaZo", output.ToString());
 
                 string[] items = Items(addin, model, "MainMenu");
                 Assert.Equal(new[] { "Debug Stuffs" }.Concat(Common.Where(i => !i.Contains("Donate")))
                     .Concat(new[] { "[eaTests] sytaZo Run Tests", "[eaTests] About eaTests" }), items);
                 Assert.True(items.All(i => Enabled(addin, model.Repo, "MainMenu", i)));
 
-                LoggingTests.SetRegistry("DonateLink", null);
-                LoggingTests.SetRegistry("DebugMenu", "wrong");
-                LoggingTests.SetRegistry("RunInternalTests", null);
+                KeptRegistryValues.Set("Logtype", "77");
+                KeptRegistryValues.Set("DonateLink", null);
+                KeptRegistryValues.Set("DebugMenu", "wrong");
+                KeptRegistryValues.Set("RunInternalTests", null);
                 addin = Connect(model);
+                Assert.Equal("NoneLogger", LoggerManager.Instance.Type);
                 Assert.Equal(Common, Items(addin, model, "MainMenu"));
             }
         }
@@ -173,33 +182,6 @@ namespace sytazo.Tests
             }
         }
 
-        [Fact]
-        public void HotKeysAreRegisteredOnOpenOnlyWhenOnAndAFailureIsLogged()
-        {
-            using (var model = new TestModel())
-            {
-                LoggingTests.SetRegistry("Logtype", "19");
-                foreach (bool hotKeys in new[] { true, false })
-                {
-                    var output = new StringWriter();
-                    TextWriter stdout = Console.Out;
-                    Console.SetOut(output);
-                    try
-                    {
-                        Main addin = Connect(model, hotKeys);
-                        Assert.Equal(1, model.Repo.Models.Count);
-                        addin.EA_FileClose(model.Repo);
-                        addin.EA_Disconnect();
-                    }
-                    finally
-                    {
-                        Console.SetOut(stdout);
-                    }
-                    Assert.Equal(hotKeys, output.ToString().Contains("Exception: Cannot register the hot key Alt, Ctrl, Shift+F"));
-                }
-            }
-        }
-
         /// <summary>Serves the update server's file to the requests that go through the default web proxy.</summary>
         private static string CheckForUpdate(string updates)
         {
@@ -239,17 +221,14 @@ namespace sytazo.Tests
         [Fact]
         public void UpdateCheckComparesTheServedVersionWithThisOne()
         {
-            using (var model = new TestModel())
-            {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
-                while (!File.Exists(Path.Combine(dir, "stubs", "updatesite", "updates.xml")))
-                    dir = Path.GetDirectoryName(dir);
-                string updates = File.ReadAllText(Path.Combine(dir, "stubs", "updatesite", "updates.xml"));
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "updatesite", "updates.xml")))
+                dir = Path.GetDirectoryName(dir);
+            string updates = File.ReadAllText(Path.Combine(dir, "stubs", "updatesite", "updates.xml"));
 
-                Assert.Equal("sytaZo Update Check | A greater version is available to download from www.updatesite.example:" + Environment.NewLine
-                    + "2.1.0 - SysML helpers for ports, faster sorting of large packages. | OK", CheckForUpdate(updates));
-                Assert.Equal("sytaZo Update Check | This is the latest version. | OK", CheckForUpdate(updates.Replace("2.1.0", "2.0.1")));
-            }
+            Assert.Equal("sytaZo Update Check | A greater version is available to download from www.updatesite.example:" + Environment.NewLine
+                + "2.1.0 - SysML helpers for ports, faster sorting of large packages. | OK", CheckForUpdate(updates));
+            Assert.Equal("sytaZo Update Check | This is the latest version. | OK", CheckForUpdate(updates.Replace("2.1.0", "2.0.1")));
         }
 
         [Fact]

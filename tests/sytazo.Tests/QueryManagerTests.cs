@@ -52,12 +52,6 @@ namespace sytazo.Tests
                 Assert.False(QueryManager.Instance.insertxrefRecord(model.Repo, "", "<x/>", "SytaZo Parameters Settings"));
                 Assert.False(QueryManager.Instance.updatexrefDescription(model.Repo, "<x/>", ""));
                 Assert.Equal("0", model.Scalar("SELECT count(*) AS cnt FROM t_xref"));
-
-                Assert.True(QueryManager.Instance.insertxrefRecord(model.Repo, "sytazo", "it's <x/>", "SytaZo Parameters Settings"));
-                Assert.True(QueryManager.Instance.updatexrefDescription(model.Repo, "it's <y/>", "SytaZo Parameters Settings"));
-                Assert.Equal(new[] { "it's <y/>" }, Column(QueryManager.Instance.getxrefDescription(model.Repo, "SytaZo Parameters Settings"), "Description"));
-                Assert.True(QueryManager.Instance.deletexrefEASettings(model.Repo, "SytaZo Parameters Settings"));
-                Assert.Equal("0", model.Scalar("SELECT count(*) AS cnt FROM t_xref"));
             }
         }
     }

@@ -1,14 +1,13 @@
 // Replacement for the outside eaTests framework (not available): written from sytaZo's callers only.
 using System;
 using System.Globalization;
-using sytazo.test.settings;
 
 namespace eatests.settings
 {
     /// <summary>
     /// One add-in setting of a test step: its group, name and raw value (bValue, iValue or sValue, as its type says)
     /// </summary>
-    internal class AddinSettings : ISettings
+    internal class AddinSettings
     {
         private readonly string _rawValue;
 
@@ -29,11 +28,6 @@ namespace eatests.settings
                 return (T)(object)_rawValue;
             }
             return (T)Convert.ChangeType(_rawValue.Trim(), typeof(T), CultureInfo.InvariantCulture);
-        }
-
-        public string Render()
-        {
-            return GroupName + "/" + Name + "=" + _rawValue;
         }
     }
 }
