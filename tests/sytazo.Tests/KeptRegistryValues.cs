@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Microsoft.Win32;
 
 namespace sytazo.Tests
@@ -11,14 +10,20 @@ namespace sytazo.Tests
     {
         private const string AddinKey = "Software\\Sparx Systems\\EAAddins64\\sytazo";
         private static readonly string[] Names = { "Logtype", "RunInternalTests", "DonateLink", "DebugMenu" };
-        private readonly Tuple<object, RegistryValueKind>[] _kept;
+        private readonly Tuple<object, RegistryValueKind>[] _kept = new Tuple<object, RegistryValueKind>[Names.Length];
 
         public KeptRegistryValues()
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(AddinKey))
-                _kept = Names.Select(name => key.GetValue(name) == null ? null : Tuple.Create(key.GetValue(name), key.GetValueKind(name))).ToArray();
-            foreach (string name in Names)
-                Set(name, null);
+            {
+                for (int i = 0; i < Names.Length; i++)
+                {
+                    object value = key.GetValue(Names[i]);
+                    if (value != null)
+                        _kept[i] = Tuple.Create(value, key.GetValueKind(Names[i]));
+                    key.DeleteValue(Names[i], false);
+                }
+            }
         }
 
         public static void Set(string name, string value)
