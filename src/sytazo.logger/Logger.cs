@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 namespace sytazo.tools.logger
 {
     abstract class Logger
@@ -62,7 +63,7 @@ namespace sytazo.tools.logger
             _logger.DebugWriteLn($"Exception: {ex.Message}{Environment.NewLine}"+
                 $"Source: {ex.Source}{Environment.NewLine}"+
                 $"Stack: {ex.StackTrace}{Environment.NewLine}"+
-                $"Data: {ex.Data}");
+                $"Data: {string.Join(", ", ex.Data.Keys.Cast<object>().Select(k => k + "=" + ex.Data[k]))}");
         }
     }
 }

@@ -469,7 +469,7 @@ namespace sytazo
             else if (itemName == RUN_TESTS_DIAG)
             {
                 LoggerManager.Instance.DebugWriteLn("RUN_TESTS_DIAG, see sytazo_auto_tests Tab");
-                EA.Diagram diagram = (EA.Diagram)repository.GetContextObject();
+                EA.Diagram diagram = repository.GetCurrentDiagram();
                 TestScenarios _scenario = new TestScenarios(repository, diagram);
                 LoggerManager.Instance.DebugWriteLn("initializeTests on the current diagram");
                 _scenario.initializeTests();

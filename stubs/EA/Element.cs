@@ -177,11 +177,6 @@ namespace EA
             Row.Refresh();
         }
 
-        public Properties get_Properties()
-        {
-            return new Properties();
-        }
-
         /// <summary>Names in the t_xref "Stereotypes" row of an element or connector.</summary>
         internal static List<string> StereotypeNames(Repository repo, string xrefType, string guid)
         {
@@ -201,21 +196,6 @@ namespace EA
             Match m = Regex.Match(StereotypeDescription(repo, xrefType, guid), "FQName=[^;]*::([^;]+);");
             return m.Success ? char.ToUpperInvariant(m.Groups[1].Value[0]) + m.Groups[1].Value.Substring(1) : type;
         }
-    }
-
-    public class Properties
-    {
-        internal Properties() { }
-
-        public Property get_Item(object Index)
-        {
-            return new Property();
-        }
-    }
-
-    public class Property
-    {
-        internal Property() { }
     }
 
     public class TaggedValue

@@ -229,6 +229,7 @@ namespace sytazo.Tests
             Assert.Equal("sytaZo Update Check | A greater version is available to download from www.updatesite.example:" + Environment.NewLine
                 + "2.1.0 - SysML helpers for ports, faster sorting of large packages. | OK", CheckForUpdate(updates));
             Assert.Equal("sytaZo Update Check | This is the latest version. | OK", CheckForUpdate(updates.Replace("2.1.0", "2.0.1")));
+            Assert.Equal("sytaZo Update Check | The version found on www.updatesite.example cannot be read: 2.1.0-beta | OK", CheckForUpdate(updates.Replace("2.1.0", "2.1.0-beta")));
         }
 
         [Fact]

@@ -111,6 +111,8 @@ namespace sytazo.Tests
                 Assert.Empty(Dialogs.ReadAndClose(scenario.initializeTests));
                 var steps = Assert.Single(scenario.Cases);
                 Assert.Equal(new[] { "Step 1", "Step 2" }, new[] { steps.getStep(0).GetStepName(), steps.getStep(1).GetStepName() });
+                // no «testcase» element holds the first step's stepid: no results package, the run fails
+                Assert.Contains("FAILED", Assert.Single(Dialogs.ReadAndClose(() => scenario.runTests())));
 
                 var empty = new Scenario(model.Repo, model.AddDiagram(pkg, "Empty"));
                 Assert.Contains("the Test Scenario is not valid", Assert.Single(Dialogs.ReadAndClose(empty.initializeTests)));

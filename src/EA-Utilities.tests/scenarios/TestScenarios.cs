@@ -193,6 +193,12 @@ namespace sytazo.addintests.scenarios
             }
             
 
+            if (_resultsPackage == null)
+            {
+                LoggerManager.Instance.DebugWriteLn("ERROR - no test case found for the first step, no results package!");
+                return false;
+            }
+
             LoggerManager.Instance.DebugWrite("DEBUG: [sytazo TestScenario runTest] -using resultsPackage guid " + _resultsPackage.PackageGUID + " (name = " +_resultsPackage.Name);
 
             //execute test step

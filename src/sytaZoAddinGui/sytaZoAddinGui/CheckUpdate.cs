@@ -74,7 +74,12 @@ namespace sytazo.app
                 string prod_version = "2.0.1";
                 if (prod_version != "")
                 {
-                    Version newVersion = new Version(verFromWeb);
+                    Version newVersion;
+                    if (!Version.TryParse(verFromWeb, out newVersion))
+                    {
+                        MsgBox.Instance.showMsgBoxCustomTitle("The version found on www.updatesite.example cannot be read: " + verFromWeb, "sytaZo Update Check");
+                        return;
+                    }
                     Version curVersion = new Version(prod_version);
 
                     int result = newVersion.CompareTo(curVersion);

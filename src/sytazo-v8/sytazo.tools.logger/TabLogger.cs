@@ -13,9 +13,10 @@ namespace sytazo.tools.logger
             _repo.EnsureOutputVisible(_tabName);
         }
 
-        public TabLogger(EA.Repository repo, string tabName) : this(repo)
+        public TabLogger(EA.Repository repo, string tabName)
         {
             _tabName = tabName;
+            Init(repo);
         }
 
         public override void Init(EA.Repository repo) {

@@ -228,6 +228,10 @@ namespace sytazo.tools.messages
             {
                 message = message + "by object id (creation order).";
             }
+            else if (menuTitle == SytaZoFeaturesMenu.SORT_BY)
+            {
+                message = message + "by the selected sorting option.";
+            }
             else if (menuTitle == SytaZoFeaturesMenu.CLEAR_SORTING_ORDER)
             {
                 message = "sytaZo default sorting order has been applied on the elements in package [" + pkg.Name + "].";
@@ -266,6 +270,10 @@ namespace sytazo.tools.messages
             {
                 message = message + "by name.";
             }
+            else if (menuTitle == SytaZoFeaturesMenu.SORT_BY)
+            {
+                message = message + "by the selected sorting option.";
+            }
             else if (menuTitle == SytaZoFeaturesMenu.CLEAR_SORTING_ORDER)
             {
                 message = "sytaZo default sorting order has been applied on the elements in element [" + elt.Name + "].";
@@ -301,6 +309,10 @@ namespace sytazo.tools.messages
                 {
                     message += " from left to right.";
                 }
+            }
+            else if (menuTitle == SytaZoFeaturesMenu.SORT_DIAGRAM_BY_ORDER)
+            {
+                message = "Elements have been sorted in the Project Browser according to their order in the diagram.";
             }
             else if (menuTitle == SytaZoFeaturesMenu.GENERATE_ALIAS_DIAGRAM_ORDER || menuTitle == SytaZoFeaturesMenu.GENERATE_ALIAS_DIAGRAM_ORDER_1)
             {

@@ -245,6 +245,7 @@ namespace sytazo.addintests.steps
             {
                 MsgBox.Instance.showMsgBox("Error (exception) found with the following message: "
                 + e.Message + " - source : " + e.Source);
+                return false;
             }
 
             TestLoggerManager.Instance.DebugWriteLn("sytaZo TestCaseStepManager.runTests -> step ID: " + step.GetStepID()

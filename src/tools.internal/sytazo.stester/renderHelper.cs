@@ -353,7 +353,7 @@ namespace sytazo.tools.tests
             txt = txt + Environment.NewLine;
             txt = txt + "		<value>" + blockPart.Stereotype + "</value>";
             txt = txt + Environment.NewLine;
-            txt = txt + "		<comments>" + "Part name " + blockPart.Name + " - Block guid " + blockPart.get_Properties().get_Item(0) + "</comments>";
+            txt = txt + "		<comments>" + "Part name " + blockPart.Name + " - Block guid " + blockPart[0] + "</comments>";
             txt = txt + Environment.NewLine;
             txt = txt + "	</postconditions>";
             txt = txt + Environment.NewLine;

@@ -31,14 +31,17 @@ namespace sytazo.tools.globalkeys
         {
             _repository = repository;
             ShowInTaskbar = false;
-            try
+            // each key on its own: one that is taken leaves the other one free to register
+            foreach (var hotkey in new[] { Tuple.Create(1, Keys.F, (HotkeyHandler)FindInAllDiagrams), Tuple.Create(2, Keys.S, (HotkeyHandler)SortElements) })
             {
-                RegisterHotKey(1, Modifiers.Ctrl | Modifiers.Alt | Modifiers.Shift, Keys.F, FindInAllDiagrams);
-                RegisterHotKey(2, Modifiers.Ctrl | Modifiers.Alt | Modifiers.Shift, Keys.S, SortElements);
-            }
-            catch (GlobalHotkeyException e)
-            {
-                LoggerManager.Instance.WriteException(e);
+                try
+                {
+                    RegisterHotKey(hotkey.Item1, Modifiers.Ctrl | Modifiers.Alt | Modifiers.Shift, hotkey.Item2, hotkey.Item3);
+                }
+                catch (GlobalHotkeyException e)
+                {
+                    LoggerManager.Instance.WriteException(e);
+                }
             }
         }
 

@@ -60,9 +60,9 @@ namespace sytazo.tools.zip
                             LoggerManager.Instance.DebugWriteLn("zip entry name = " + entry.FullName);
                             LoggerManager.Instance.DebugWriteLn("zip file no " + entry.Archive.Entries.Count.ToString());
                             using (Stream stream = entry.Open())
+                            using (Image returnImage = Image.FromStream(stream))
                             {
                                 LoggerManager.Instance.DebugWriteLn("stream");
-                                Image returnImage = Image.FromStream(stream);
                                 LoggerManager.Instance.DebugWriteLn(string.Format("Image width = {0} height = {1}", returnImage.Width, returnImage.Height));
                                 return new Tuple<int, int>(returnImage.Width, returnImage.Height);
                             }

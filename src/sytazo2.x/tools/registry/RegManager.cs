@@ -65,6 +65,7 @@ namespace sytazo.tools.registry
 							result = value.ToString();
 						}
 					}
+					RegKey.Close();
 				}
 			}
 			catch (Exception ex)
