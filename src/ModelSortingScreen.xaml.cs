@@ -65,9 +65,9 @@ namespace sytazo.gui.wpf
 
 			_activeObjectType = EAType.Package;
 
-			_parentPkg = _repo.GetPackageByID(_pkg.ParentID);
+			_parentPkg = _pkg.ParentID > 0 ? _repo.GetPackageByID(_pkg.ParentID) : null;
 			txtDescription.Text = _messageManager.getNotificationMessage(_pkg, _menu);
-			txtSelected.Text = "Selected package: [" + _pkg.Name + "] under package [" + _parentPkg.Name + "]";
+			txtSelected.Text = "Selected package: [" + _pkg.Name + "]" + (_parentPkg != null ? " under package [" + _parentPkg.Name + "]" : "");
 		}
 
 		public ModelSortingScreen(Repository repo, Diagram diag, SytaZoFeaturesMenu menu) : this(repo, menu)
@@ -313,6 +313,12 @@ namespace sytazo.gui.wpf
 					txtError.Text = "Process CANCELLED during the execution.";
 					msg = "";
 					txtError.Visibility = Visibility.Visible;
+				}
+				catch (Exception ex)
+				{
+                    LoggerManager.Instance.WriteException(ex);
+					msg = "Error: " + ex.Message;
+					_isThreadRunning = false;
 				}
 				finally {
 					_tokenSource.Dispose();
@@ -576,7 +582,7 @@ namespace sytazo.gui.wpf
 				else
 					tempSytaZoParams.SortByParams.SortSubElements = false;
 
-				if (_menuChoice != SytaZoFeaturesMenu.SORT_BY)
+				if (_menu == SytaZoFeaturesMenu.SORT_BY)
 				{
 					if (_menuChoice != SytaZoFeaturesMenu.SORT_OBJECTID)
 					{
@@ -607,11 +613,11 @@ namespace sytazo.gui.wpf
 							tempSytaZoParams.SortByParams.CustomTVName = Elt_TV_Name.Text;
 						}
 					}
-					if (Sortby_ChkBox_TreePkg.IsChecked.Value)
-						tempSytaZoParams.SortByParams.IncludePackageTree = true;
-					else
-						tempSytaZoParams.SortByParams.IncludePackageTree = false;
 				}
+				if (Sortby_ChkBox_TreePkg.IsChecked.Value)
+					tempSytaZoParams.SortByParams.IncludePackageTree = true;
+				else
+					tempSytaZoParams.SortByParams.IncludePackageTree = false;
 			}
 			
 			try

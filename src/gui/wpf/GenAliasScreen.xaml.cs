@@ -161,6 +161,10 @@ namespace sytazo.gui.wpf
                 if (btnSettings.Content.ToString() == "Save Settings")
                 {
                     SaveSettings();
+                    if (txtError.Text.Length > 0)
+                    {
+                        return;
+                    }
                     UpdateCurrentSettings();
 
                     btnSettings.Content = "Edit Settings";
@@ -186,6 +190,7 @@ namespace sytazo.gui.wpf
 
             updateBtnSave();
             ComboOptionList.IsEnabled = true;
+            ComboStereotype.IsEnabled = true;
         }
         private void updateBtnSave()
         {
@@ -281,6 +286,12 @@ namespace sytazo.gui.wpf
                 txtError.Text = "Process CANCELLED during the execution. Some elements alias may have been updated.";
                 msg = "";
                 txtError.Visibility = System.Windows.Visibility.Visible;
+            }
+            catch (Exception E)
+            {
+                LoggerManager.Instance.WriteException(E);
+                msg = "Error: " + E.Message;
+                _isThreadRunning = false;
             }
             finally
             {
@@ -570,8 +581,8 @@ namespace sytazo.gui.wpf
                     LoggerManager.Instance.WriteException(E);
                     MsgBox.Instance.showExceptionMsgBox(E);
                 }
+                GenAliasSettings.Visibility = System.Windows.Visibility.Collapsed;
             }
-            GenAliasSettings.Visibility = System.Windows.Visibility.Collapsed;
         }
 
         private void UpdateCurrentSettings()

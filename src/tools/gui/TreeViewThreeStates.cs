@@ -169,7 +169,8 @@ namespace sytazo.tools.gui
 		{
 			System.Collections.Generic.List<TreeNode> leafNodes = new System.Collections.Generic.List<TreeNode> ();
 
-			FindLeafNodes (leafNodes, this.Nodes [0]);
+			foreach (TreeNode node in this.Nodes)
+				FindLeafNodes (leafNodes, node);
 
 			return leafNodes;
 		}

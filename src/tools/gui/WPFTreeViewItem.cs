@@ -291,13 +291,13 @@ namespace sytazo.tools.gui
 			{
 				if (isEnabled)
 				{							
-					UpdateNodeVisibility (VisibleStatusType.FULL, false);
-					_partialStatusSet = false;
+					UpdateNodeVisibility (itemNode, VisibleStatusType.FULL, false);
+					itemNode._partialStatusSet = false;
 				}
 				else
 				{
-					UpdateNodeVisibility (VisibleStatusType.EMPTY, false);
-					_partialStatusSet = false;
+					UpdateNodeVisibility (itemNode, VisibleStatusType.EMPTY, false);
+					itemNode._partialStatusSet = false;
 				}
 
 

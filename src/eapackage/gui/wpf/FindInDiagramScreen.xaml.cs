@@ -325,7 +325,7 @@ namespace sytazo.gui.wpf
                     _repo.OpenDiagram(res.Diagram_ID);
                     var dia = _repo.GetDiagramByID(res.Diagram_ID);
 
-                    for (short i = 0; i < dia.SelectedObjects.Count; i++)
+                    for (short i = (short)(dia.SelectedObjects.Count - 1); i >= 0; i--)
                     {
                         dia.SelectedObjects.Delete(i);
                     }
@@ -357,6 +357,8 @@ namespace sytazo.gui.wpf
 
         private void dgResults_NewSelection(object sender, SelectionChangedEventArgs e)
         {
+            conveyedItemsLabel.Visibility = System.Windows.Visibility.Hidden;
+            conveyedItemsValue.Visibility = System.Windows.Visibility.Hidden;
             if (dgResults.SelectedIndex > -1)
             {
                 var res = (FindInDiagramResults)dgResults.SelectedItem;

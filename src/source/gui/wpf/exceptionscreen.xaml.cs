@@ -19,7 +19,7 @@ namespace sytazo.gui.wpf
 		{
 			this._exception = exception;
 			this.InitializeComponent();
-			this.txtExceptionName.Text = exception.Message;
+			this.txtExceptionName.Text = exception.GetType().Name;
 			this.txtExceptionMsg.Text = exception.Message + Environment.NewLine + exception.Source +
 			                       Environment.NewLine + exception.HelpLink + Environment.NewLine +
 			                       exception.StackTrace;

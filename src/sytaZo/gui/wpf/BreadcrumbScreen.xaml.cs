@@ -211,6 +211,12 @@ namespace sytazo.gui.wpf
             {
                 LoggerManager.Instance.WriteException(oce);
                 msg = "Process CANCELLED during the execution. Some links may have been generated.";
+            }
+            catch (Exception ex)
+            {
+                LoggerManager.Instance.WriteException(ex);
+                msg = "Error: " + ex.Message;
+                _isThreadRunning = false;
             } finally
             {
                 _tokenSource.Dispose();

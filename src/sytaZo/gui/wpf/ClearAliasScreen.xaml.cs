@@ -142,6 +142,12 @@ namespace sytazo.gui.wpf
             {
                 LoggerManager.Instance.WriteException(oce);
                 msg = "Error: Process CANCELLED during the execution. Some elements may have been updated.";
+            }
+            catch (Exception ex)
+            {
+                LoggerManager.Instance.WriteException(ex);
+                msg = "Error: " + ex.Message;
+                _isThreadRunning = false;
             } finally
             {
                 _tokenSource.Dispose();

@@ -237,6 +237,13 @@ namespace sytazo.gui.wpf
                 msg = "";
                 txtError.Visibility = Visibility.Visible;
             }
+            catch (Exception ex)
+            {
+                LoggerManager.Instance.WriteException(ex);
+                txtError.Text = "Error: " + ex.Message;
+                txtError.Visibility = Visibility.Visible;
+                _isThreadRunning = false;
+            }
             finally
             {
                 _tokenSource.Dispose();

@@ -176,6 +176,12 @@ namespace sytazo.gui.wpf
                 LoggerManager.Instance.WriteException(ex);
                 msg = "Process CANCELLED during the execution. Some notes may have been updated.";
             }
+            catch (Exception ex)
+            {
+                LoggerManager.Instance.WriteException(ex);
+                msg = "Error: " + ex.Message;
+                _isThreadRunning = false;
+            }
             finally
             {
                 _tokenSource.Dispose();
@@ -219,6 +225,8 @@ namespace sytazo.gui.wpf
             catch (OperationCanceledException)
             {
                 LoggerManager.Instance.DebugWriteLn("Process Cancelled");
+                _isThreadRunning = false;
+                throw;
             }
 
             _isThreadRunning = false;

@@ -54,7 +54,7 @@ namespace sytazo.gui.wpf
             _menuChoice = _menu;
             _pkg = pkg;
             _activeObjectType = EAType.Package;
-            _parentPkg = _repo.GetPackageByID(_pkg.ParentID);
+            _parentPkg = _pkg.ParentID > 0 ? _repo.GetPackageByID(_pkg.ParentID) : null;
 
             InitializeComponent();
 
@@ -68,7 +68,7 @@ namespace sytazo.gui.wpf
 
             this.txtDescription.Text = GetTreePackageDescriptionMessage();
 
-            this.txtSelected.Text = "Current package: [" + _pkg.Name + "] under package [" + _parentPkg.Name + "]";
+            this.txtSelected.Text = "Current package: [" + _pkg.Name + "]" + (_parentPkg != null ? " under package [" + _parentPkg.Name + "]" : "");
 
             int ready_left = 310;
             int help_left = 300;
@@ -502,6 +502,7 @@ namespace sytazo.gui.wpf
                     this.TxtRefreshBrowser.Text = "RELOAD THE EA PROJECT OR PACKAGES";
                 }
 
+                _isThreadRunning = false;
                 string mess = this._messageManager.getConfirmationMessagePkgTree(_selectedPkgItems.Count, _menuChoice);
                 if (!refreshBrowser)
                 {
@@ -536,8 +537,6 @@ namespace sytazo.gui.wpf
             {
                 return;
             }
-
-            _isThreadRunning = false;
         }
 
         private void RunProcess(Package currentPkg, CancellationToken ct)
@@ -577,8 +576,6 @@ namespace sytazo.gui.wpf
             {
                 return;
             }
-
-            _isThreadRunning = false;
         }
 
         private void UpdateEditSettings()
