@@ -214,7 +214,7 @@ namespace sytazo.app.breadcrumb
                 textElement.Notes = "Back to " + d.Name;
                 textElement.Update();
                 sytazo.tools.sql.QueryManager.Instance.updateobjectPData_eaGUID(repository, d.DiagramID.ToString(), textElement.ElementGUID, 1);
-                EA.DiagramObject diagObject = diagram.DiagramObjects.AddNew("l=210;r=" + objwidth + ";t=" + objY + ";b=-40", "");
+                EA.DiagramObject diagObject = diagram.DiagramObjects.AddNew("l=210;r=" + objwidth + ";t=" + objY + ";b=-" + (objY + 10), "");
                 diagObject.Style = "BFol=16711680;";
                 diagObject.ElementID = textElement.ElementID;
                 diagObject.Update();
@@ -251,7 +251,7 @@ namespace sytazo.app.breadcrumb
                 if (diagID > 0)
                 {//ignore 0 diagramids
                     diag = repository.GetDiagramByID(diagID);
-                    if (!_linkingDiagrams.Exists(d => d == diag))
+                    if (!_linkingDiagrams.Exists(d => d.DiagramID == diag.DiagramID))
                         _linkingDiagrams.Add(diag);
                 }
             }

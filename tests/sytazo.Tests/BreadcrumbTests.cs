@@ -52,6 +52,9 @@ namespace sytazo.Tests
                 var backTo = BackToTexts(model.Repo, target);
                 Assert.Equal(new[] { "Back to Composite view|" + byComposite.DiagramID, "Back to Hyperlink view|" + byHyperlink.DiagramID,
                     "Back to Navigation view|" + byNavCell.DiagramID, "Back to Overview|" + overview.DiagramID }, backTo);
+                // the texts stack down the diagram, each as high as the first (EA reads t and b without their sign)
+                Assert.Equal("1", model.Scalar("SELECT count(DISTINCT abs(o.RectBottom) - abs(o.RectTop)) AS n FROM t_diagramobjects o JOIN t_object e ON e.Object_ID = o.Object_ID"
+                    + " WHERE o.Diagram_ID = " + target.DiagramID + " AND e.Note LIKE 'Back to %'"));
                 Assert.Equal("http://www.modeltools.example/en/breadcrumb-trail?orig=addin",
                     model.Scalar("SELECT Name FROM t_object WHERE NType = 19 AND Object_Type = 'Text'"));
 

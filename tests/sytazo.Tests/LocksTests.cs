@@ -55,6 +55,10 @@ namespace sytazo.Tests
                 Assert.True(locks.isElementSecurityLocked(model.Repo, mine, false, false));
                 Assert.Equal(LockedTypes.Security_Element, locks.FindPackageLock(model.Repo, pkg, true, true));
 
+                Assert.False(locks.isPackageLocked(model.Repo, pkg, EALockTypes.Security, false, false));
+                model.Repo.Execute(lockOf + "('{U-BOB}', NULL, '" + pkg.PackageGUID + "')");
+                Assert.True(locks.isPackageLocked(model.Repo, pkg, EALockTypes.Security, false, false));
+
                 model.Repo.Execute("DELETE FROM t_seclocks; INSERT INTO t_secpolicies (Property, Value) VALUES ('RequireLock', '1')");
                 Assert.True(locks.isElementSecurityLocked(model.Repo, groups, false, false));
                 model.Repo.Execute(lockOf + "('{U-ALICE}', NULL, '" + groups.ElementGUID + "')");

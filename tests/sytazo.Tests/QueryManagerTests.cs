@@ -38,6 +38,11 @@ namespace sytazo.Tests
                 Assert.Equal(new[] { elt.ElementID.ToString() },
                     Column(QueryManager.Instance.getImgAssetBoundaryObjID(model.Repo, "3GF7K512", d2.DiagramID), "Object_ID"));
                 Assert.Empty(Column(QueryManager.Instance.getImgAssetBoundaryObjID(model.Repo, "3GF7K512", d1.DiagramID), "Object_ID"));
+
+                // the texts shown on a diagram are deleted, the other elements stay
+                model.Show(d1, model.AddElement(pkg, "", "Text"), 10, -100);
+                Assert.True(QueryManager.Instance.deleteDiagramHyperlinks(model.Repo, d1.DiagramID, pkg.PackageID));
+                Assert.Equal("Pump", model.Scalar("SELECT group_concat(Name) AS names FROM t_object WHERE Package_ID = " + pkg.PackageID));
             }
         }
 

@@ -59,11 +59,33 @@ namespace sytazo.Tests
                 Assert.Equal("sensorPart", model.Repo.GetElementByID(eye.ElementID).Stereotype);
                 Assert.Equal("system", model.Repo.GetElementByID(system.ElementID).Stereotype);
 
+                // a package shown on a diagram stands for its own content, not for its owner's
+                Diagram subView = model.AddDiagram(systemPkg, "Sub view");
+                model.Show(subView, model.AddPackage(systemPkg, "Sub").Element, 10, -10);
+                lookup.clearPartStereotypes(model.Repo, subView, CancellationToken.None);
+                Assert.Equal("actuatorPart", model.Repo.GetElementByID(arm.ElementID).StereotypeEx);
+
                 lookup.clearPartStereotypes(model.Repo, systemPkg, CancellationToken.None);
                 Assert.Equal("", model.Repo.GetElementByID(arm.ElementID).Stereotype);
                 Assert.Equal("", model.Repo.GetElementByID(eye.ElementID).Stereotype);
                 Assert.Equal("0", model.Scalar("SELECT count(*) AS cnt FROM t_xref WHERE Client IN ('" + arm.ElementGUID + "', '" + eye.ElementGUID + "')"));
                 Assert.Equal("system", model.Repo.GetElementByID(system.ElementID).Stereotype);
+            }
+        }
+
+        [Fact]
+        public void APortIsCopiedOnceOntoAPart()
+        {
+            using (var model = new TestModel())
+            {
+                Package pkg = model.AddPackage(model.Root, "Ports");
+                Element port = model.AddChild(model.AddElement(pkg, "Block"), "in", "Port");
+                Element part = model.AddElement(pkg, "part", "Part");
+                var ports = new sytazo.app.SytaZoPort();
+
+                int copy = ports.CopyPorttoEmbeddedElement(model.Repo, port, part);
+                Assert.NotEqual(port.ElementID, copy);
+                Assert.Equal(copy, ports.CopyPorttoEmbeddedElement(model.Repo, port, model.Repo.GetElementByID(part.ElementID)));
             }
         }
     }

@@ -347,7 +347,7 @@ namespace sytazo.app
                                     EA.Element element = repository.GetElementByID(xDiagramObject.ElementID);
                                     // Grab the client diagram objects, excluding notes and text boxes
                                     if (! EA_ObjectType_BrowserNotVisible.IsDefined(typeof(EA_ObjectType_BrowserNotVisible), element.Type)) {
-                                        dictDiagramXGUID.Add(element.ElementGUID, xDiagramObject);
+                                        dictDiagramXGUID[element.ElementGUID] = xDiagramObject;
                                     }
                                 }
                                 if (dictDiagramXGUID.Count == 0) {
@@ -365,7 +365,7 @@ namespace sytazo.app
                                     EA.Element element = repository.GetElementByID(yDiagramObject.ElementID);
                                     // Grab the client diagram objects, excluding notes and text boxes
                                     if (! EA_ObjectType_BrowserNotVisible.IsDefined(typeof(EA_ObjectType_BrowserNotVisible), element.Type)) {
-                                        dictDiagramYGUID.Add(element.ElementGUID, yDiagramObject);
+                                        dictDiagramYGUID[element.ElementGUID] = yDiagramObject;
                                     }
                                 }
                                 if (dictDiagramYGUID.Count == 0) {

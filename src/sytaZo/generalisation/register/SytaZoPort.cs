@@ -14,7 +14,7 @@ namespace sytazo.app
                 if (elt.MetaType.Equals("Port") && srcPort.ElementGUID == elt[2])
                 {
                     found = true;
-                    return srcPort.ElementID;
+                    return elt.ElementID;
                 }
             }
 

@@ -992,10 +992,10 @@ namespace sytazo.tools.sql
 		{
             if(pkgID > 0)
             {
-                _sql = "DELETE * FROM " + _dbmsManager.formatTableName(EADBTableType.t_object) + " INNER JOIN " + _dbmsManager.formatTableName(EADBTableType.t_diagramobjects);
-                _sql += " ON " + _dbmsManager.formatTableName(EADBTableType.t_object) + "." + _dbmsManager.formatColumnName(t_objectColumnType.Object_ID) + " = ";
-                _sql += _dbmsManager.formatTableName(EADBTableType.t_diagramobjects) + "." + _dbmsManager.formatColumnName(t_diagramobjectsColumnType.Object_ID);
-                _sql += " WHERE " + _dbmsManager.formatTableName(EADBTableType.t_diagramobjects) + "." + _dbmsManager.formatColumnName(t_diagramobjectsColumnType.Diagram_ID) + " = " + diagID.ToString();
+                _sql = "DELETE FROM " + _dbmsManager.formatTableName(EADBTableType.t_object);
+                _sql += " WHERE " + _dbmsManager.formatTableName(EADBTableType.t_object) + "." + _dbmsManager.formatColumnName(t_objectColumnType.Object_ID) + " IN (SELECT ";
+                _sql += _dbmsManager.formatTableName(EADBTableType.t_diagramobjects) + "." + _dbmsManager.formatColumnName(t_diagramobjectsColumnType.Object_ID) + " FROM " + _dbmsManager.formatTableName(EADBTableType.t_diagramobjects);
+                _sql += " WHERE " + _dbmsManager.formatTableName(EADBTableType.t_diagramobjects) + "." + _dbmsManager.formatColumnName(t_diagramobjectsColumnType.Diagram_ID) + " = " + diagID.ToString() + ")";
                 _sql += " AND " + _dbmsManager.formatTableName(EADBTableType.t_object) + "." + _dbmsManager.formatColumnName(t_objectColumnType.Object_Type) + " = 'Text' AND ";
                 _sql += _dbmsManager.formatTableName(EADBTableType.t_object) + "." + _dbmsManager.formatColumnName(t_objectColumnType.Package_ID) + " = " + pkgID.ToString();
                 LoggerManager.Instance.DebugWriteLn("QueryManager.deleteDiagramHyperlinks query :" + _sql);

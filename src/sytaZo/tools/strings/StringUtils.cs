@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using EA;
 
@@ -92,7 +93,7 @@ namespace sytazo.tools.strings
                 return "";
             while (src.IndexOf(findfrom, start + 1) < end && src.IndexOf(findfrom, start + 1) > 0)
                 start = src.IndexOf(findfrom, start + 1);
-            if (start < 0 || end < 0)
+            if (start < 0 || end < start + findfrom.Length)
                 return "";
             return src.Substring(start + findfrom.Length, end - start - findfrom.Length);
         }
@@ -129,10 +130,10 @@ namespace sytazo.tools.strings
                     if (0 != string.Compare(e1.Name, e2.Name, strComp)) {
                         return string.Compare(e1.Name, e2.Name, strComp);
                     } else {
-                        if (0 != string.Compare(e1.Created.ToString(), e2.Created.ToString())) {
-                            return string.Compare(e1.Created.ToString(), e2.Created.ToString(), strComp);
+                        if (0 != e1.Created.CompareTo(e2.Created)) {
+                            return e1.Created.CompareTo(e2.Created);
                         } else {
-                            return string.Compare(e1.Modified.ToString(), e2.Modified.ToString(), strComp);
+                            return e1.Modified.CompareTo(e2.Modified);
                         }
                     }
             };
@@ -140,12 +141,12 @@ namespace sytazo.tools.strings
 
         public int convertStringtoInt(string value)
         {
+            if (!value.Any(Char.IsDigit))
+                throw new Exception("this string does not contain an int! aborted");
+
             Tuple<string, int> convertitu = extractIntString(value);
             if (!String.IsNullOrEmpty(convertitu.Item1))
                 throw new Exception("this string is not an int! aborted");
-
-            if (String.IsNullOrEmpty(convertitu.ToString()))
-                throw new Exception("this string does not contain an int! aborted");
             return convertitu.Item2;
         }
 

@@ -198,7 +198,7 @@ namespace sytazo.app.sysml
                                 EA.Element tmpElt = repository.GetElementByGuid(subElt[0]);
                                 if (tmpElt.ElementID > 0)
                                 {
-                                    if (!eltList.Contains(Tuple.Create("", tmpElt)))
+                                    if (!eltList.Exists(t => t.Item2.ElementID == subElt.ElementID))
                                     {
                                         eltList.Add(Tuple.Create<string, EA.Element>(tmpElt.Stereotype, subElt));
                                     }
@@ -227,7 +227,7 @@ namespace sytazo.app.sysml
 
                     if (parentElt.ElementID > 0)
                     {
-                        if (!eltList.Contains(Tuple.Create("", parentElt)))
+                        if (!eltList.Exists(t => t.Item2.ElementID == e.ElementID))
                         {
                             eltList.Add(Tuple.Create<string, EA.Element>(parentElt.Stereotype, e));
                         }
@@ -241,7 +241,7 @@ namespace sytazo.app.sysml
             }
             else if (e.MetaType.Equals("Package"))
             {
-                EA.Package childPkg = repository.GetPackageByID(e.PackageID);
+                EA.Package childPkg = repository.GetPackageByGuid(e.ElementGUID);
 
                 if (action == updateAction)
                 {

@@ -242,6 +242,11 @@ namespace sytazo.app.security
                 List<int> list = new List<int>();
 
                 list.Add(package.Element.ElementID);
+                if (CheckSecurityLock(repository, list, EAType.Package))
+                {
+                    return true;
+                }
+                list.Clear();
 
                 //Check elements lock
                 if (checkElements)
