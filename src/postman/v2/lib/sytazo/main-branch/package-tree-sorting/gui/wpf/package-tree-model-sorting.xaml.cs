@@ -532,11 +532,6 @@ namespace sytazo.gui.wpf
         private void ReloadPackage(int pkgId, CancellationToken ct)
         {
             _repo.RefreshModelView(pkgId);
-
-            if (ct.IsCancellationRequested)
-            {
-                return;
-            }
         }
 
         private void RunProcess(Package currentPkg, CancellationToken ct)
@@ -570,11 +565,6 @@ namespace sytazo.gui.wpf
                 case SytaZoFeaturesMenu.SORT_TGV:
                     this._ps.getPackageSorting().sortElementsByTV(this._repo, currentPkg, false, ct);
                     break;
-            }
-
-            if (ct.IsCancellationRequested)
-            {
-                return;
             }
         }
 
