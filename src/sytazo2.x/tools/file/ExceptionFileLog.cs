@@ -5,7 +5,7 @@ using System.Linq;
 namespace sytazo.tools.file
 {
     /// <summary>
-    /// Adds an exception (message, source, stack, data, type and time) to the file of its second under the user's sytaZo folder
+    /// Adds an exception (message, source, stack, data, type and time) to the log file named after the second it happened, under the user's sytaZo folder
     /// </summary>
     internal class ExceptionFileLog
     {
