@@ -3,8 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using EA;
 using sytazo.addintests.scenarios;
+using sytazo.app;
 using sytazo.tools.logger;
-using sytazo.tools.parameters;
+using sytazo.tools.serializer;
 using Xunit;
 
 namespace sytazo.Tests
@@ -65,17 +66,23 @@ namespace sytazo.Tests
                         "<menus><order>1</order><value>GENERATE_ALIAS_BY_DIAGRAM_ORDER</value></menus><repo><order>2</order><value>true</value></repo><strs><order>3</order><value></value></strs>",
                         "")
                     + "</TestCase>");
+                // the settings row lives for one step only: a trigger keeps what the step wrote
+                model.Repo.Execute("CREATE TABLE written (Description TEXT); CREATE TRIGGER keep AFTER INSERT ON t_xref WHEN NEW.Type = 'sytazo' "
+                    + "BEGIN INSERT INTO written VALUES (NEW.Description); END;");
                 try
                 {
                     var scenario = new Scenario(model.Repo);
                     Assert.Empty(Dialogs.ReadAndClose(scenario.initializeTests));
                     Assert.Equal(2, Assert.Single(scenario.Cases).stepCount());
 
-                    // the step stops where Mono cannot load the facade (it uses WPF); the run's popup is read and closed
-                    Assert.Single(Dialogs.ReadAndClose(() => scenario.runTests()));
+                    // the facade sorts nothing, so the first step's postcondition fails and the run stops there
+                    Assert.Contains("FAILED", Assert.Single(Dialogs.ReadAndClose(() => scenario.runTests())));
                     Assert.Equal("Test Runs", model.Scalar("SELECT Name FROM t_object WHERE Alias = 'sytaZoTestRuns' AND Object_Type = 'Package'"));
                     Assert.StartsWith("(1628-SL3) Test Run_", model.Scalar("SELECT p.Name FROM t_package p JOIN t_package runs ON p.Parent_ID = runs.Package_ID WHERE runs.Name = 'Test Runs'"));
-                    var saved = new SytaZoParametersManager(model.Repo).GetSytazoParameters();
+                    Assert.Equal("1 - Sort by name : FAILED", model.Scalar("SELECT group_concat(Name) FROM t_object WHERE Object_Type = 'Object'"));
+                    Assert.Contains("TPos | element | " + a.ElementGUID + " | 1 | 0 | KO", model.Scalar("SELECT Note FROM t_object WHERE Object_Type = 'Object'"));
+                    Assert.Null(model.Scalar("SELECT Description FROM t_xref WHERE Type = 'sytazo'"));
+                    var saved = (SytazoParameters)new XMLSerializer().DeserializeFromStream(model.Scalar("SELECT Description FROM written"), typeof(SytazoParameters));
                     Assert.True(saved.SortByParams.IsSortNumberingSeq);
                     Assert.Equal(sytazo.common.DiagramSortingOptions.CreatedDate_Desc, saved.SortByParams.DiagramSortingOption);
                     Assert.Equal(2, saved.GenAliasParams.LeadingZeros);

@@ -52,12 +52,10 @@ namespace sytazo.addintests.facade
                         repository = (EA.Repository)paramsList[1];
                         package = repository.GetPackageByGuid(targetGUID);
                         origName = package.Name;
-                        sytazo.app.SytaZoPackage pkg = new sytazo.app.SytaZoPackage();
 
                         if (paramsList[0].ToString() == SytaZoFeaturesMenu.SORT_TGV.ToString())
                         {
-                            ISytaZoParametersManager parametersManager = new SytaZoParametersManager((EA.Repository)paramsList[1]);
-                            parametersManager.GetSytazoParameters();
+                            new SytaZoParametersManager(repository).GetSytazoParameters();
                         }
 
                         break;
@@ -66,12 +64,10 @@ namespace sytazo.addintests.facade
                         repository = (EA.Repository)paramsList[1];
                         element = repository.GetElementByGuid(targetGUID);
                         origName = element.Name;
-                        sytazo.app.SytaZoElement elem = new sytazo.app.SytaZoElement();
 
                         if (paramsList[0].ToString() == SytaZoFeaturesMenu.SORT_TGV.ToString())
                         {
-                            ISytaZoParametersManager parametersManager = new SytaZoParametersManager((EA.Repository)paramsList[1]);
-                            parametersManager.GetSytazoParameters();
+                            new SytaZoParametersManager(repository).GetSytazoParameters();
                         }
                         break;
 
@@ -79,7 +75,6 @@ namespace sytazo.addintests.facade
                         repository = (EA.Repository)paramsList[1];
                         diagram = repository.GetDiagramByGuid(targetGUID);
                         origName = diagram.Name;
-                        sytazo.app.SytaZoDiagram diag = new sytazo.app.SytaZoDiagram();
                         break;
 
                     case "GenerateAlias":
@@ -88,7 +83,6 @@ namespace sytazo.addintests.facade
 
                         diagram = repository.GetDiagramByGuid(targetGUID);
                         origName = diagram.Name;
-                        sytazo.app.SytaZoDiagram diag2 = new sytazo.app.SytaZoDiagram();
                         break;
 
                     case "Breadcrumb":
@@ -96,7 +90,6 @@ namespace sytazo.addintests.facade
 
                         diagram = repository.GetDiagramByGuid(targetGUID);
                         origName = diagram.Name;
-                        sytazo.app.SytaZoDiagram diag3 = new sytazo.app.SytaZoDiagram();
 
                         break;
 
@@ -173,7 +166,6 @@ namespace sytazo.addintests.facade
 
                     case "SYSML_IBD_SYNC_CLEAR":
                         repository = (EA.Repository)paramsList[0];
-                        sytazo.app.SytaZoPackage pkgClear = new sytazo.app.SytaZoPackage();
 
                         package = repository.GetPackageByGuid(targetGUID);
                         origName = package.Name;

@@ -86,7 +86,7 @@ namespace sytazo.addintests.scenarios
             bool isTestRunsPackageCreated = false;
 
             //Retrieving testruns packageGUID from its alias
-            string aliasToRemove = "sytaZoTestRuns";
+            string testRunsAlias = "sytaZoTestRuns";
             string pkgToCreateName = "Test Runs";
             string resultsPkgName;
 
@@ -96,7 +96,7 @@ namespace sytazo.addintests.scenarios
             if (_testrunsPackage == null)
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(QueryManager.Instance.getPackageID_by_Alias(_repo, aliasToRemove));
+                xmlDoc.LoadXml(QueryManager.Instance.getPackageID_by_Alias(_repo, testRunsAlias));
                 XmlNodeList GUIDList = xmlDoc.SelectNodes(xpathGUIDtoRetrieve);
 
                 if (GUIDList.Count > 0)
@@ -159,7 +159,7 @@ namespace sytazo.addintests.scenarios
 
                     if (!isTestRunsPackageCreated) //need to create the parent package to stock to test run
                     {
-                        LoggerManager.Instance.DebugWrite("DEBUG: [sytazo TestScenario runTest] - create missing Test Runs package with alias " + aliasToRemove);
+                        LoggerManager.Instance.DebugWrite("DEBUG: [sytazo TestScenario runTest] - create missing Test Runs package with alias " + testRunsAlias);
                         EA.Package testStepsPkg = Repo.GetPackageByID(testCasePkg.ParentID);
 
                         LoggerManager.Instance.DebugWrite("DEBUG: [sytazo TestScenario runTest] - testStepsPkg.PackageGUID " + testStepsPkg.PackageGUID);
@@ -168,7 +168,7 @@ namespace sytazo.addintests.scenarios
                         _testrunsPackage = testStepsPkg.Packages.AddNew(pkgToCreateName, "");
                         _testrunsPackage.Update();
 
-                        _testrunsPackage.Element.Alias = aliasToRemove;
+                        _testrunsPackage.Element.Alias = testRunsAlias;
                         _testrunsPackage.Element.Update();
                         _testrunsPackage.Update();
 
@@ -235,7 +235,7 @@ namespace sytazo.addintests.scenarios
             catch (Exception ex)
             {
                 isOK = false;
-                LoggerManager.Instance.DebugWrite("DEBUG: [TestScenario runTest] Exception error: " + ex.Message.ToString());
+                LoggerManager.Instance.DebugWrite("DEBUG: [TestScenario runTest] Exception error: " + ex.Message);
 
             }
             

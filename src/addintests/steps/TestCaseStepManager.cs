@@ -268,9 +268,8 @@ namespace sytazo.addintests.steps
             initializeParameters(step);
             List<Object> parameterList = getParameterList();
 
-            var x = new AddinFacadeManager();
             TestLoggerManager.Instance.DebugWriteLn("Calling facade RunTest...");
-            string runTestResult = x.RunTest(step.GetTargetGUID(), step.GetTargetType(), step.GetMainMethod().Methodname, parameterList);
+            string runTestResult = new AddinFacadeManager().RunTest(step.GetTargetGUID(), step.GetTargetType(), step.GetMainMethod().Methodname, parameterList);
 
             TestLoggerManager.Instance.DebugWriteLn("Calling checkPostConditions...");
 

@@ -131,8 +131,7 @@ namespace sytazo.tools.gui
 
 			if (!String.IsNullOrEmpty (txtBlockStyleResource))
 			{
-				Style txtBlockStyle = _userControl.FindResource (txtBlockStyleResource) as Style;
-				_nodeTxtBlock.Style = txtBlockStyle;
+				_nodeTxtBlock.Style = _userControl.FindResource (txtBlockStyleResource) as Style;
 			}
 
 			_sPanel.Children.Add (_nodeTxtBlock);
@@ -642,8 +641,7 @@ namespace sytazo.tools.gui
 
 			if (style != null)
 			{
-				Style rectStyle = _userControl.FindResource (style) as Style;
-				r.Style = rectStyle;
+				r.Style = _userControl.FindResource (style) as Style;
 			}
 
 			return r;

@@ -104,7 +104,6 @@ namespace sytazo.tools.messages
             }
 
             message = System.Environment.NewLine + message + " Click OK to proceed.";
-            EA.Package pkg = _repo.GetPackageByID(diag.PackageID);
             return message;
         }
 
@@ -116,7 +115,6 @@ namespace sytazo.tools.messages
 
             SytazoParameters sortBy = new SytaZoParametersManager(_repo).GetSytazoParameters();
 
-            message = "The order of the elements within the package will be modified according to ";
             message = "The order of the elements within ";
             if (menuTitle == SytaZoFeaturesMenu.SORT_TGV)
             {

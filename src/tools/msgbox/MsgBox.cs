@@ -79,7 +79,7 @@ namespace sytazo.tools.msgbox
 		public void showExceptionMsgBox(Exception ex)
 		{
             System.Windows.Forms.MessageBox.Show("An exception occurred. You can contact support@vendor.example to report it (source: "+ex.Source+")", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            ExceptionFileLog exceptionFileLog = new ExceptionFileLog(ex);
+            new ExceptionFileLog(ex);
 		}
 		
 		#endregion

@@ -31,8 +31,7 @@ namespace sytazo.tools.parameters
 		
 		public SytazoParameters Initialize()
 		{
-			SytazoParameters sytazoparams = new SytazoParameters();
-			return sytazoparams;
+			return new SytazoParameters();
 		}
 		
 		
@@ -43,9 +42,9 @@ namespace sytazo.tools.parameters
 			
 			XmlDocument results = new XmlDocument();
 			results.LoadXml(QueryManager.Instance.getxrefDescription(_repository,xrefid));
-			LoggerManager.Instance.DebugWriteLn(" results.InnerText : " + results.InnerText.ToString());
+			LoggerManager.Instance.DebugWriteLn(" results.InnerText : " + results.InnerText);
 			
-			if (String.IsNullOrEmpty(results.InnerText.ToString()))
+			if (String.IsNullOrEmpty(results.InnerText))
 			{
 				sytazoparams = Initialize();
 				
@@ -87,7 +86,7 @@ namespace sytazo.tools.parameters
 			string objectContent = ser.Serialize<SytazoParameters>(sytazoparams);
 			
 			XmlDocument results = new XmlDocument();
-			results.LoadXml(QueryManager.Instance.getxrefDINSTINCT_xrefid_as_ID(_repository, xrefid));
+			results.LoadXml(QueryManager.Instance.getxrefDISTINCT_xrefid_as_ID(_repository, xrefid));
 			
 			if (results.SelectNodes("//Row").Count > 0)
 			{

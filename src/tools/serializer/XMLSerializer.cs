@@ -35,16 +35,14 @@ namespace sytazo.tools.serializer
 			stm.Position = 0;
 
 			XmlSerializer ser = new XmlSerializer (typeof(T));
-			T result = (ser.Deserialize (stm) as T);
-
-			return result;
+			return ser.Deserialize (stm) as T;
 		}
 		public object DeserializeFromStream(string xml, Type toType)
 		{
 			XmlSerializer xmlSer = new XmlSerializer(toType);
-			using (MemoryStream ms1 = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+			using (MemoryStream memoryStream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
 			{
-				StreamReader sr = new StreamReader (ms1);
+				StreamReader sr = new StreamReader (memoryStream);
 				return xmlSer.Deserialize (sr);
 			}
 		}

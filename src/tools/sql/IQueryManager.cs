@@ -21,7 +21,7 @@ namespace sytazo.tools.sql
         void updateobjectPData_eaGUID(Repository repository, string pdatavalue, string elementGUID, int pdataNum);
 
         string getxrefDescription(Repository repository, string xrefid);
-        string getxrefDINSTINCT_xrefid_as_ID(Repository repository, string xrefid);
+        string getxrefDISTINCT_xrefid_as_ID(Repository repository, string xrefid);
         string findInAllDiagrams(Repository repository, int ObjectID);
         string findImageAssetInAllDiagrams(Repository repository, string ElementGUID);
         string getImgAssetBoundaryObjID(Repository repository, string EACustomStyleRef, int DiagramID);
@@ -35,7 +35,7 @@ namespace sytazo.tools.sql
         string getxrefAll_DiagramLinkingElement(Repository repository, Diagram diagram);
         string getdiagramobject_InDiag_fromClassifierID(Repository repository, int diagramID, int classifierID);
         string getdiagramobject_diagID_fromObjID(Repository repository, string objectID);
-        string gethyperlinks_to_diagrams(Repository repository, List<Diagram> linkindDiagrams, string currentDiagramID);
+        string gethyperlinks_to_diagrams(Repository repository, List<Diagram> linkingDiagrams, string currentDiagramID);
         string getdiagramobjectInstanceID_fromObjID_DiagID(Repository repository, int objectID, int diagramID);
 
         string CheckUserGroupAssignement(Repository repository, string groupid);

@@ -199,11 +199,11 @@ namespace sytazo.tools.sql
 			return repository.SQLQuery(_sql);
 		}
 		
-		public string getxrefDINSTINCT_xrefid_as_ID(EA.Repository repository, string xrefid)
+		public string getxrefDISTINCT_xrefid_as_ID(EA.Repository repository, string xrefid)
 		{
 			_sql = "SELECT DISTINCT " + _dbmsManager.formatColumnName(t_xrefColumnType.XrefID) + " AS ID FROM " + _dbmsManager.formatTableName(EADBTableType.t_xref);
 			_sql += " WHERE " + _dbmsManager.formatColumnName(t_xrefColumnType.XrefID) + " = '" + escapeSql(xrefid) + "'";
-			LoggerManager.Instance.DebugWriteLn("QueryManager.getxrefDINSTINCT_xrefid_as_ID query :" + _sql);
+			LoggerManager.Instance.DebugWriteLn("QueryManager.getxrefDISTINCT_xrefid_as_ID query :" + _sql);
 			return repository.SQLQuery(_sql);
 		}
 		
@@ -462,14 +462,14 @@ namespace sytazo.tools.sql
 			return repository.SQLQuery(_sql);
 		}
 		
-		public string gethyperlinks_to_diagrams(EA.Repository repository, System.Collections.Generic.List<EA.Diagram> linkindDiagrams, string currentDiagramID)
+		public string gethyperlinks_to_diagrams(EA.Repository repository, System.Collections.Generic.List<EA.Diagram> linkingDiagrams, string currentDiagramID)
 		{
 			_sql = "SELECT " + _dbmsManager.formatTableName(EADBTableType.t_object) + "." + _dbmsManager.formatColumnName(t_objectColumnType.PDATA1) + " FROM " + _dbmsManager.formatTableName(EADBTableType.t_object) + ", " + _dbmsManager.formatTableName(EADBTableType.t_diagramobjects);
 			_sql += " WHERE (" + _dbmsManager.formatTableName(EADBTableType.t_diagramobjects) + "." + _dbmsManager.formatColumnName(t_diagramobjectsColumnType.Diagram_ID) + " = " + numericValue(currentDiagramID) + ") AND ";
 			_sql += _dbmsManager.formatTableName(EADBTableType.t_object) + "." + _dbmsManager.formatColumnName(t_objectColumnType.Object_ID) + " = " + _dbmsManager.formatTableName(EADBTableType.t_diagramobjects) + "." + _dbmsManager.formatColumnName(t_diagramobjectsColumnType.Object_ID);
 			_sql += " AND " + _dbmsManager.formatTableName(EADBTableType.t_object) + "." + _dbmsManager.formatColumnName(t_objectColumnType.Object_Type) + " = 'Text' AND (";
 			bool s = false; // string seperator for column name filter keys
-			foreach(EA.Diagram d in linkindDiagrams)
+			foreach(EA.Diagram d in linkingDiagrams)
 			{
 				if(s)
 				{
@@ -636,7 +636,7 @@ namespace sytazo.tools.sql
 			_sql += _dbmsManager.formatTableName(EADBTableType.t_secusergroup) + "." + _dbmsManager.formatColumnName(t_secusergroupColumnType.UserID); 
 			_sql += " FROM " + _dbmsManager.formatTableName(EADBTableType.t_secusergroup);
 			_sql += " WHERE " + _dbmsManager.formatTableName(EADBTableType.t_secusergroup) + "." + _dbmsManager.formatColumnName(t_secusergroupColumnType.UserID);
-			_sql += " = '" + repository.GetCurrentLoginUser(true).ToString();
+			_sql += " = '" + repository.GetCurrentLoginUser(true);
 			_sql += "' AND " + _dbmsManager.formatTableName(EADBTableType.t_secusergroup) + "." + _dbmsManager.formatColumnName(t_secusergroupColumnType.GroupID);
 			_sql += " = '" + escapeSql(groupid) + "'";
 			LoggerManager.Instance.DebugWriteLn("QueryManager.checkUserGroupAssignement query :" + _sql);
@@ -744,7 +744,7 @@ namespace sytazo.tools.sql
 				_sql += obj.ToString();
 			}
 			_sql += ") AND " + _dbmsManager.formatTableName(EADBTableType.t_seclocks) + "." + _dbmsManager.formatColumnName(t_seclocksColumnType.UserID);
-			_sql += " = '" + repository.GetCurrentLoginUser(true).ToString() + "'";
+			_sql += " = '" + repository.GetCurrentLoginUser(true) + "'";
             LoggerManager.Instance.DebugWriteLn("QueryManager.CheckUserApplyLock query :" + _sql);
 			res = repository.SQLQuery(_sql);
             LoggerManager.Instance.DebugWriteLn("result : " + res);
@@ -756,7 +756,7 @@ namespace sytazo.tools.sql
 			_sql = "SELECT " + _dbmsManager.formatTableName(EADBTableType.t_seclocks) + "." + _dbmsManager.formatColumnName(t_seclocksColumnType.GroupID);
 			_sql += " FROM " + _dbmsManager.formatTableName(EADBTableType.t_seclocks);
 			_sql += " WHERE " + _dbmsManager.formatTableName(EADBTableType.t_seclocks) + "." + _dbmsManager.formatColumnName(t_seclocksColumnType.UserID);
-			_sql += " = '" + repository.GetCurrentLoginUser(true).ToString() + "'";
+			_sql += " = '" + repository.GetCurrentLoginUser(true) + "'";
 			_sql += " GROUP BY " + _dbmsManager.formatTableName(EADBTableType.t_seclocks) + "." + _dbmsManager.formatColumnName(t_seclocksColumnType.GroupID);
             LoggerManager.Instance.DebugWriteLn("QueryManager.CheckGroupLocks query :" + _sql);
 			string res = repository.SQLQuery(_sql);
@@ -925,7 +925,7 @@ namespace sytazo.tools.sql
 		
 		public void updateSequenceMessageLinecolour(EA.Repository repository, string connectorGUID, string lineColour)
 		{
-			_sql = "UPDATE " + _dbmsManager.formatTableName(EADBTableType.t_connector) + " SET " + _dbmsManager.formatColumnName(t_connectorColumnType.LineColor) + " = " + numericValue(lineColour.ToString());
+			_sql = "UPDATE " + _dbmsManager.formatTableName(EADBTableType.t_connector) + " SET " + _dbmsManager.formatColumnName(t_connectorColumnType.LineColor) + " = " + numericValue(lineColour);
 			_sql += " WHERE " + _dbmsManager.formatColumnName(t_connectorColumnType.ea_guid) + " = '" + escapeSql(connectorGUID) + "'";
 			LoggerManager.Instance.DebugWriteLn("QueryManager.updateSequenceMessageLinecolour query :" + _sql);
 			repository.Execute(_sql);
@@ -933,7 +933,7 @@ namespace sytazo.tools.sql
 		
 		public void updateSequenceMessagelineWidth(EA.Repository repository, string connectorGUID, string lineWidth)
 		{
-			_sql = "UPDATE " + _dbmsManager.formatTableName(EADBTableType.t_connector) + " SET " + _dbmsManager.formatColumnName(t_connectorColumnType.IsBold) + " = " + numericValue(lineWidth.ToString());
+			_sql = "UPDATE " + _dbmsManager.formatTableName(EADBTableType.t_connector) + " SET " + _dbmsManager.formatColumnName(t_connectorColumnType.IsBold) + " = " + numericValue(lineWidth);
 			_sql += " WHERE " + _dbmsManager.formatColumnName(t_connectorColumnType.ea_guid) + " = '" + escapeSql(connectorGUID) + "'";
 			LoggerManager.Instance.DebugWriteLn("QueryManager.updateSequenceMessagelineWidth query :" + _sql);
 			repository.Execute(_sql);

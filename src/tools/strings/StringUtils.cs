@@ -36,9 +36,9 @@ namespace sytazo.tools.strings
             res.t =str;
             try
             {
-                var tupleResands = extractIntString(str);
-                res.x = tupleResands.Item1;
-                res.y = tupleResands.Item2;
+                var intAndString = extractIntString(str);
+                res.x = intAndString.Item1;
+                res.y = intAndString.Item2;
             }
             catch
             {
@@ -119,12 +119,12 @@ namespace sytazo.tools.strings
                 }
                 else if (sortingCriteria == common.SortingCriteriaType.SORT_TV)
                 {
-                    EA.TaggedValue guid1 = (EA.TaggedValue)e1.TaggedValues.GetByName(optional1);
-                    EA.TaggedValue guid2 = (EA.TaggedValue)e2.TaggedValues.GetByName(optional1);
-                    if (addName && 0 == string.Compare(guid1.Value, guid2.Value, strComp))
+                    EA.TaggedValue taggedValue1 = (EA.TaggedValue)e1.TaggedValues.GetByName(optional1);
+                    EA.TaggedValue taggedValue2 = (EA.TaggedValue)e2.TaggedValues.GetByName(optional1);
+                    if (addName && 0 == string.Compare(taggedValue1.Value, taggedValue2.Value, strComp))
                         return string.Compare(e1.Name, e2.Name, strComp);
                     else
-                        return string.Compare(guid1.Value, guid2.Value, strComp);
+                        return string.Compare(taggedValue1.Value, taggedValue2.Value, strComp);
                 }
                 else
                     if (0 != string.Compare(e1.Name, e2.Name, strComp)) {
@@ -144,10 +144,10 @@ namespace sytazo.tools.strings
             if (!value.Any(Char.IsDigit))
                 throw new Exception("this string does not contain an int! aborted");
 
-            Tuple<string, int> convertitu = extractIntString(value);
-            if (!String.IsNullOrEmpty(convertitu.Item1))
+            Tuple<string, int> converted = extractIntString(value);
+            if (!String.IsNullOrEmpty(converted.Item1))
                 throw new Exception("this string is not an int! aborted");
-            return convertitu.Item2;
+            return converted.Item2;
         }
 
         /// <summary>

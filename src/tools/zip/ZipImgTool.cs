@@ -32,10 +32,10 @@ namespace sytazo.tools.zip
         public Tuple<int, int> extractDetailsfromImageAsset(Repository repository, Element imgAsset)
         {
             string s_bincontentInnerContent = QueryManager.Instance.getBinContentfromImgAssetDoc(repository, imgAsset.ElementGUID);
-            XmlDocument xml2 = new XmlDocument();
-            xml2.LoadXml(s_bincontentInnerContent);
+            XmlDocument binContentXml = new XmlDocument();
+            binContentXml.LoadXml(s_bincontentInnerContent);
 
-            XmlNodeList binContentNodes = xml2.SelectNodes("//Row");
+            XmlNodeList binContentNodes = binContentXml.SelectNodes("//Row");
             LoggerManager.Instance.DebugWriteLn(string.Format("binContentNodes count = {0}", binContentNodes.Count));
             if (binContentNodes.Count == 1)
             {
