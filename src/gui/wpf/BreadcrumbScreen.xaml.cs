@@ -78,8 +78,8 @@ namespace sytazo.gui.wpf
             txtDescription.Margin = new Thickness(+0, -10, +0, +0);
 
             breadcrumb_screenHeader.headerDock.Width = 580;
-            breadcrumb_screenHeader.headerStack1.Width = 460;
-            breadcrumb_screenHeader.headerStack2.Width = 459;
+            breadcrumb_screenHeader.statusStack.Width = 460;
+            breadcrumb_screenHeader.titleStack.Width = 459;
 
             breadcrumb_screenHeader.btnHelp.Margin = new Thickness(200, 5, 0, 0);
             breadcrumb_screenHeader.lblStatusReady.Margin = new Thickness(305, 5, 0, 0);

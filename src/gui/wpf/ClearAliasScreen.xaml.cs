@@ -65,8 +65,8 @@ namespace sytazo.gui.wpf
 
             // additional
             clearAlias_screenHeader.headerDock.Width = 580;
-            clearAlias_screenHeader.headerStack1.Width = 460;
-            clearAlias_screenHeader.headerStack2.Width = 459;
+            clearAlias_screenHeader.statusStack.Width = 460;
+            clearAlias_screenHeader.titleStack.Width = 459;
 
             clearAlias_screenHeader.btnHelp.Margin = new Thickness(210, 5, 0, 0);
             clearAlias_screenHeader.lblStatusReady.Margin = new Thickness(305, 5, 0, 0);

@@ -32,8 +32,8 @@ namespace sytazo.gui.wpf
 			this._parentPkg = this._repo.GetPackageByID( this._diag.PackageID );
 			this.compareDiagrams_screenHeader.screenTitle.Text = "Compare Diagrams";
 			this.compareDiagrams_screenHeader.headerDock.Width = 580;
-			this.compareDiagrams_screenHeader.headerStack1.Width = 460;
-			this.compareDiagrams_screenHeader.headerStack2.Width = 459;
+			this.compareDiagrams_screenHeader.statusStack.Width = 460;
+			this.compareDiagrams_screenHeader.titleStack.Width = 459;
 			this.compareDiagrams_screenHeader.btnHelp.Margin = new Thickness( 260, 5, 0, 0 );
 			this.compareDiagrams_screenHeader.lblStatusReady.Margin = new Thickness( 305, 5, 0, 0 );
 			this.compareDiagrams_screenHeader.lblStatusBusy.Margin = new Thickness( 305, 5, 0, 0 );

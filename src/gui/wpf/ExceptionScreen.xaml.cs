@@ -27,8 +27,8 @@ namespace sytazo.gui.wpf
 			this.exception_screenHeader.screenTitle.Foreground = Brushes.Red;
 			this.exception_screenHeader.screenTitle.Background = Brushes.MistyRose;
 			this.exception_screenHeader.headerDock.Width = 500;
-			this.exception_screenHeader.headerStack1.Width = 450;
-			this.exception_screenHeader.headerStack2.Width = 440;
+			this.exception_screenHeader.statusStack.Width = 450;
+			this.exception_screenHeader.titleStack.Width = 440;
 			this.exception_screenHeader.btnHelp.Visibility = Visibility.Hidden;
 			this.exception_screenHeader.lblStatusReady.Visibility = Visibility.Hidden;
 			this.exception_screenHeader.lblStatusBusy.Visibility = Visibility.Hidden;

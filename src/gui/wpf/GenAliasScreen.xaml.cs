@@ -95,8 +95,8 @@ namespace sytazo.gui.wpf
 
 
             genAlias_screenHeader.headerDock.Width = 580;
-            genAlias_screenHeader.headerStack1.Width = 460;
-            genAlias_screenHeader.headerStack2.Width = 459;
+            genAlias_screenHeader.statusStack.Width = 460;
+            genAlias_screenHeader.titleStack.Width = 459;
             genAlias_screenHeader.btnHelp.Margin = new Thickness(210, 5, 0, 0);
             genAlias_screenHeader.lblStatusReady.Margin = new Thickness(305, 5, 0, 0);
             genAlias_screenHeader.lblStatusBusy.Margin = new Thickness(305, 5, 0, 0);

@@ -158,8 +158,8 @@ namespace sytazo.gui.wpf
 			// setting the header
 			modelSorting_screenHeader.Uid = _menu.ToString().ToLower();
 			modelSorting_screenHeader.headerDock.Width = 580;
-			modelSorting_screenHeader.headerStack1.Width = 460;
-			modelSorting_screenHeader.headerStack2.Width = 459;
+			modelSorting_screenHeader.statusStack.Width = 460;
+			modelSorting_screenHeader.titleStack.Width = 459;
 			modelSorting_screenHeader.btnHelp.Margin = new Thickness(helpPos, 5, 0, 0);
 			modelSorting_screenHeader.lblStatusReady.Margin = new Thickness(decreaseWidthHeaderIfButtonCloseHidden, 5, 0, 0);
 			modelSorting_screenHeader.lblStatusBusy.Margin = new Thickness(decreaseWidthHeaderIfButtonCloseHidden, 5, 0, 0);

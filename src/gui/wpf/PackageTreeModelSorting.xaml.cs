@@ -108,8 +108,8 @@ namespace sytazo.gui.wpf
             this.ChkBox_RefreshBrowser.IsChecked = true;
             modelSortingTree_screenHeader.Uid = _menu.ToString().ToLower();
             modelSortingTree_screenHeader.headerDock.Width = 570;
-            modelSortingTree_screenHeader.headerStack1.Width = 460;
-            modelSortingTree_screenHeader.headerStack2.Width = 459;
+            modelSortingTree_screenHeader.statusStack.Width = 460;
+            modelSortingTree_screenHeader.titleStack.Width = 459;
 
             modelSortingTree_screenHeader.btnHelp.Margin = new Thickness(help_left, 5, 0, 0);
             modelSortingTree_screenHeader.Margin = new Thickness(0, 5, 0, 0);

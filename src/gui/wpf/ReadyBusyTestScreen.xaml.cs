@@ -37,8 +37,8 @@ namespace sytazo.gui.wpf
             busyReady_screenHeader.Uid = "readybusy";
             busyReady_screenHeader.screenTitle.Text = "Ready Busy tests";
             busyReady_screenHeader.headerDock.Width = 770;
-            busyReady_screenHeader.headerStack1.Width = 650;
-            busyReady_screenHeader.headerStack2.Width = 550;
+            busyReady_screenHeader.statusStack.Width = 650;
+            busyReady_screenHeader.titleStack.Width = 550;
             busyReady_screenHeader.btnHelp.Visibility = Visibility.Hidden;
             busyReady_screenHeader.lblStatusReady.Margin = new Thickness(350, 5, 0, 0);
             busyReady_screenHeader.lblStatusBusy.Margin = new Thickness(520, 5, 0, 0);

@@ -146,8 +146,8 @@ namespace sytazo.gui.wpf
             txtDescription.Text = screenDesc + Environment.NewLine + " Click OK to proceed.";
 
             sysmlHelper_screenHeader.headerDock.Width = 580;
-            sysmlHelper_screenHeader.headerStack1.Width = 460;
-            sysmlHelper_screenHeader.headerStack2.Width = 459;
+            sysmlHelper_screenHeader.statusStack.Width = 460;
+            sysmlHelper_screenHeader.titleStack.Width = 459;
             sysmlHelper_screenHeader.btnHelp.Margin = new Thickness(opt_1_x, 5, 0, 0);
             sysmlHelper_screenHeader.lblStatusReady.Margin = new Thickness(320, 5, 0, 0);
             sysmlHelper_screenHeader.lblStatusBusy.Margin = new Thickness(320, 5, 0, 0);

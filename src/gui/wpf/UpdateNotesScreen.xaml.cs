@@ -41,8 +41,8 @@ namespace sytazo.gui.wpf
             updateNotes_screenHeader.screenTitle.Text = "Update EA notes";
             
             updateNotes_screenHeader.headerDock.Width = 580;
-            updateNotes_screenHeader.headerStack1.Width = 450;
-            updateNotes_screenHeader.headerStack2.Width = 440;
+            updateNotes_screenHeader.statusStack.Width = 450;
+            updateNotes_screenHeader.titleStack.Width = 440;
             updateNotes_screenHeader.btnHelp.Margin = new Thickness(294, 0, 0, 0);
             updateNotes_screenHeader.lblStatusReady.Margin = new Thickness(300, 5, 0, 0);
             updateNotes_screenHeader.lblStatusBusy.Margin = new Thickness(300, 5, 0, 0);

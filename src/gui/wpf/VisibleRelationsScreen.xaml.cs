@@ -75,8 +75,8 @@ namespace sytazo.gui.wpf
             btnSave.IsEnabled = true;
 
             visibleRelations_screenHeader.headerDock.Width = 770;
-            visibleRelations_screenHeader.headerStack1.Width = 650;
-            visibleRelations_screenHeader.headerStack2.Width = 649;
+            visibleRelations_screenHeader.statusStack.Width = 650;
+            visibleRelations_screenHeader.titleStack.Width = 649;
             visibleRelations_screenHeader.btnHelp.Margin = new Thickness(420, 5, 0, 0);
             visibleRelations_screenHeader.lblStatusReady.Margin = new Thickness(520, 5, 0, 0);
             visibleRelations_screenHeader.lblStatusBusy.Margin = new Thickness(520, 5, 0, 0);

@@ -8,9 +8,9 @@ namespace sytazo.gui.wpfCommonParts {
     using Logger = sytazo.tools.logger.LoggerManager;
 
     /// <summary>
-    /// Logique d'interaction pour Header1.xaml
+    /// Logique d'interaction pour Header.xaml
     /// </summary>
-    public partial class Header1 : UserControl {
+    public partial class Header : UserControl {
 
         LinksManager _linksManager;
 
@@ -24,7 +24,7 @@ namespace sytazo.gui.wpfCommonParts {
 
         public SytaZoFeaturesMenu screenMenu { get; set; }
 
-        public Header1() {
+        public Header() {
             InitializeComponent();
             _linksManager = new LinksManager();
 
@@ -36,7 +36,7 @@ namespace sytazo.gui.wpfCommonParts {
         }
 
         private void OpenHelp(object sender, RoutedEventArgs e) {
-            Logger.Instance.DebugWriteLn("Header1 OpenHelp " + this.Name + " - uid = " + this.Uid);
+            Logger.Instance.DebugWriteLn("Header OpenHelp " + this.Name + " - uid = " + this.Uid);
             if (this.Name == "updateNotes_screenHeader") {
                 System.Diagnostics.Process.Start(_linksManager.GetLinkfromItem(LinksListEnum.SITE_HELP_UPDATENOTES));
             } else if (this.Name == "genAlias_screenHeader" || this.Name == "clearAlias_screenHeader") {
