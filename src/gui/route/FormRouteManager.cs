@@ -62,7 +62,7 @@ namespace sytazo.gui.route
             }
         }
         public void OpenForm(EA.Repository repository, EA.Element elt, SytaZoFeaturesMenu menu){            
-            SytaZoElement sytaZoEltFindIn = new SytaZoElement();
+            SytaZoElement sytaZoElt = new SytaZoElement();
             EA.Package eltParent = repository.GetPackageByID(elt.PackageID);
             
             if (menu == SytaZoFeaturesMenu.FIND_IN_DIAG)
@@ -79,7 +79,7 @@ namespace sytazo.gui.route
                         List<Tuple<int, int>> methodsDiagramIDs = new List<Tuple<int, int>>();
                         List<Tuple<int, int>> stubNestedIDs = new List<Tuple<int, int>>();
 
-                        sytaZoEltFindIn.PopulateLists(repository, elt, elementsDiagramIDs, connectorsDiagramIDs, relationsDiagramIDs,
+                        sytaZoElt.PopulateLists(repository, elt, elementsDiagramIDs, connectorsDiagramIDs, relationsDiagramIDs,
                             attributesDiagramIDs, methodsDiagramIDs, stubNestedIDs);
 
                         int foundItemsCount = elementsDiagramIDs.Count + connectorsDiagramIDs.Count + relationsDiagramIDs.Count
@@ -154,10 +154,10 @@ namespace sytazo.gui.route
                 bool _isSecurityLocked = false;
                 try
                 {
-                    _isVCLocked = sytaZoEltFindIn.getFindLocks().isPackageLocked(repository, eltParent, EALockTypes.VersionControl, false, false);
+                    _isVCLocked = sytaZoElt.getFindLocks().isPackageLocked(repository, eltParent, EALockTypes.VersionControl, false, false);
                     LoggerManager.Instance.DebugWriteLn("FormRouteManager _isVCLocked: " + _isVCLocked.ToString());
                     
-                    _isSecurityLocked = sytaZoEltFindIn.getFindLocks().isElementSecurityLocked(repository, elt, false, true);
+                    _isSecurityLocked = sytaZoElt.getFindLocks().isElementSecurityLocked(repository, elt, false, true);
                     LoggerManager.Instance.DebugWriteLn("FormRouteManager isSecurityLocked _isSecurityLocked: " + _isSecurityLocked.ToString());
                 }
                 catch (Exception ex)
@@ -190,7 +190,7 @@ namespace sytazo.gui.route
 
                     if (menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC)
                     {
-                        Dictionary<string, EA.Element> sysMLMappingRules = sytaZoEltFindIn.getSysMLIBDStereotypeMappings(repository, "");
+                        Dictionary<string, EA.Element> sysMLMappingRules = sytaZoElt.getSysMLIBDStereotypeMappings(repository, "");
 
                         if (sysMLMappingRules.Count == 0)
                         {
@@ -332,7 +332,7 @@ namespace sytazo.gui.route
             LoggerManager.Instance.DebugWriteLn(string.Format("FormRouteManager: OpenForm on package {0} - menu {1}", package.Name, menu));
             if (menu == SytaZoFeaturesMenu.FIND_IN_DIAG)
             {
-                SytaZoElement sytaZoEltFindIn = new SytaZoElement();
+                SytaZoElement sytaZoElt = new SytaZoElement();
 
 
                 
@@ -348,7 +348,7 @@ namespace sytazo.gui.route
                     List<Tuple<int, int>> methodsDiagramIDs = new List<Tuple<int, int>>();
                     List<Tuple<int, int>> stubNestedIDs = new List<Tuple<int, int>>();
 
-                    sytaZoEltFindIn.PopulateLists(repository, package.Element, elementsDiagramIDs, connectorsDiagramIDs, relationsDiagramIDs,
+                    sytaZoElt.PopulateLists(repository, package.Element, elementsDiagramIDs, connectorsDiagramIDs, relationsDiagramIDs,
                          attributesDiagramIDs, methodsDiagramIDs, stubNestedIDs);
 
                     int foundItemsCount = elementsDiagramIDs.Count + connectorsDiagramIDs.Count + relationsDiagramIDs.Count
@@ -423,7 +423,7 @@ namespace sytazo.gui.route
                 
 
                 SytaZoPackage sytaZoPkg = new SytaZoPackage();
-                SytazoParameters sytazoParams = ((ISytaZoParametersManager)new SytaZoParametersManager(repository)).GetSytazoParameters();
+                SytazoParameters sytazoParams = new SytaZoParametersManager(repository).GetSytazoParameters();
 
                 if (menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC)
                 {
@@ -667,7 +667,6 @@ namespace sytazo.gui.route
         public void OpenForm(EA.Repository repository, EA.Diagram diagram, SytaZoFeaturesMenu menu, bool findLocksonDiagramElements, bool findLocksonParentPackage){
 
             SytaZoDiagram sytaZoDiagram = new SytaZoDiagram();
-            SytaZoPackage sytaZoPackage = new SytaZoPackage();
 
             // Check diagram VC lock and Security Lock
             bool _isVCLocked = false;
@@ -694,7 +693,7 @@ namespace sytazo.gui.route
                                 || menu == SytaZoFeaturesMenu.GENERATE_ALIAS_DIAGRAM_ORDER_1
                                 || menu == SytaZoFeaturesMenu.CLEAR_ALIAS)
                             {
-                                SytazoParameters sytaZoParams = ((ISytaZoParametersManager)new SytaZoParametersManager(repository)).GetSytazoParameters();
+                                SytazoParameters sytaZoParams = new SytaZoParametersManager(repository).GetSytazoParameters();
                                 LoggerManager.Instance.DebugWriteLn("FormRouteManager sytaZoParams.GenAliasParams.ElementsOption : " + sytaZoParams.GenAliasParams.ElementsOption.ToString());
 
                                 if (sytaZoParams.GenAliasParams.ElementsOption == DiagramGenAliasFilteringOptions.INCLUDE)

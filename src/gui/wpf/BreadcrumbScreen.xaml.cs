@@ -237,8 +237,7 @@ namespace sytazo.gui.wpf
         private string RunProcess(CancellationToken ct)
         {
 
-            SytazoParameters sytaZoParams = new SytazoParameters();
-            sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+            SytazoParameters sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
             string info = _sytaZoDiag.getBreadCrumb().generateBreadcrumbTrail(_repo, _diag,
                 sytaZoParams.BCrumbParams.IsCompositeElementsEnabled,
@@ -270,8 +269,7 @@ namespace sytazo.gui.wpf
 
         private void UpdateEditSettings()
         {
-            SytazoParameters sytaZoParams = new SytazoParameters();
-            sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+            SytazoParameters sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
             // breadcrumb menu
             if (sytaZoParams.BCrumbParams.IsCompositeElementsEnabled)
@@ -313,8 +311,7 @@ namespace sytazo.gui.wpf
 
         private void SaveSettings()
         {
-            SytazoParameters sytaZoParams = new SytazoParameters();
-            sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+            SytazoParameters sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
             // breadcrumb menu
             if ((bool)BCrumb_ChkBox_Composite.IsChecked)

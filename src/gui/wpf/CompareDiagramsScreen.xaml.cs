@@ -139,9 +139,8 @@ namespace sytazo.gui.wpf
 
 		private List<String> RunProcess( CancellationToken ct )
 		{
-			var returnLogs = new List<string>();
 			LoggerManager.Instance.DebugWriteLn( "RunProcess START" );
-			returnLogs = this._sytaZoDiag.runCompareDiagrams( this._repo, this._diag, this._linkCompareValue1,
+			var returnLogs = this._sytaZoDiag.runCompareDiagrams( this._repo, this._diag, this._linkCompareValue1,
 				this._linkCompareValue2, this.compareLogs, ct );
 			this._isThreadRunning = false;
 			LoggerManager.Instance.DebugWriteLn( "RunProcess END" );

@@ -363,7 +363,7 @@ namespace sytazo.gui.wpf
             {
                 var res = (FindInDiagramResults)dgResults.SelectedItem;
                 selectedDiagramLabel.Visibility = System.Windows.Visibility.Visible;
-                txtSelectedDiagram.Text = "[row " + ((int)dgResults.SelectedIndex + 1) + "] " + res.OrigDiagram;
+                txtSelectedDiagram.Text = "[row " + (dgResults.SelectedIndex + 1) + "] " + res.OrigDiagram;
 
                 if (_configFile.IsFindInAllDiagramsFullPathEnabled)
                 {

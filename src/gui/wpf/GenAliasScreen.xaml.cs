@@ -375,8 +375,7 @@ namespace sytazo.gui.wpf
 
         private void UpdateEditSettings()
         {
-            SytazoParameters tempSytaZoParams = new SytazoParameters();
-            tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+            SytazoParameters tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
             if (tempSytaZoParams.GenAliasParams.IsTextPrefixSelected)
             { 
@@ -489,8 +488,7 @@ namespace sytazo.gui.wpf
             }
             if (notifyError == false)
             {
-                SytazoParameters tempSytaZoParams = new SytazoParameters();
-                tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+                SytazoParameters tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
                 tempSytaZoParams.GenAliasParams.PrefixText = AliasPrefixText.Text;
                 tempSytaZoParams.GenAliasParams.SuffixText = AliasSuffixText.Text;

@@ -136,13 +136,13 @@ namespace sytazo.gui.wpf
 				ComboOptionTitle.Text = "Direction";
 
 				ComboOptionList.Items.Clear();
-				ComboBoxItem cbi1 = new ComboBoxItem();
-				ComboBoxItem cbi2 = new ComboBoxItem();
-				cbi1.Content = _dirTP;
-				cbi2.Content = _dirLR;
+				ComboBoxItem topToBottomItem = new ComboBoxItem();
+				ComboBoxItem leftToRightItem = new ComboBoxItem();
+				topToBottomItem.Content = _dirTP;
+				leftToRightItem.Content = _dirLR;
 
-				ComboOptionList.Items.Add(cbi1);
-				ComboOptionList.Items.Add(cbi2);
+				ComboOptionList.Items.Add(topToBottomItem);
+				ComboOptionList.Items.Add(leftToRightItem);
 				ComboOptionList.Visibility = Visibility.Visible;
 				btnSave.IsEnabled = false;
 			}
@@ -464,8 +464,7 @@ namespace sytazo.gui.wpf
 		}
 		private void UpdateEditSettings()
 		{
-			SytazoParameters tempSytaZoParams = new SytazoParameters();
-			tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+			SytazoParameters tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
 			if (_menu == SytaZoFeaturesMenu.SORT_DIAGRAMS)
 			{
@@ -546,8 +545,7 @@ namespace sytazo.gui.wpf
 		}
 		private void SaveSettings()
 		{
-			SytazoParameters tempSytaZoParams = new SytazoParameters();
-			tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+			SytazoParameters tempSytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
 			if (_menu == SytaZoFeaturesMenu.SORT_DIAGRAMS)
 			{

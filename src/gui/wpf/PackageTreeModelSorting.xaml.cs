@@ -570,8 +570,7 @@ namespace sytazo.gui.wpf
 
         private void UpdateEditSettings()
         {
-            SytazoParameters _sytaZoParams = new SytazoParameters();
-            _sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+            SytazoParameters _sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
             if (_menu == SytaZoFeaturesMenu.SORT_DIAGRAMS)
             {
@@ -646,8 +645,7 @@ namespace sytazo.gui.wpf
 
         private void SaveSettings()
         {
-            SytazoParameters _sytaZoParams = new SytazoParameters();
-            _sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
+            SytazoParameters _sytaZoParams = _sytaZoParamsManager.GetSytazoParameters();
 
             if (_menu == SytaZoFeaturesMenu.SORT_DIAGRAMS)
             {

@@ -99,7 +99,7 @@ namespace sytazo.gui.wpf
 
         public SysMLHelperScreen(Repository repo, SytaZoFeaturesMenu menu, Dictionary<string,Element> sysmlMapping)
         {
-            int opt_1_x = 130;
+            int helpButtonLeft = 130;
 
             _repo = repo;
             _menu = menu;
@@ -118,7 +118,7 @@ namespace sytazo.gui.wpf
 
             if (this._menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC)
             {
-                opt_1_x = 110;
+                helpButtonLeft = 110;
                 screenTitle += ": Parts Stereotypes Update";
                 screenDesc = "The SysML parts stereotypes will be updated according to the current mapping:"
                         + Environment.NewLine + Environment.NewLine;
@@ -148,7 +148,7 @@ namespace sytazo.gui.wpf
             sysmlHelper_screenHeader.headerDock.Width = 580;
             sysmlHelper_screenHeader.statusStack.Width = 460;
             sysmlHelper_screenHeader.titleStack.Width = 459;
-            sysmlHelper_screenHeader.btnHelp.Margin = new Thickness(opt_1_x, 5, 0, 0);
+            sysmlHelper_screenHeader.btnHelp.Margin = new Thickness(helpButtonLeft, 5, 0, 0);
             sysmlHelper_screenHeader.lblStatusReady.Margin = new Thickness(320, 5, 0, 0);
             sysmlHelper_screenHeader.lblStatusBusy.Margin = new Thickness(320, 5, 0, 0);
 
@@ -268,44 +268,44 @@ namespace sytazo.gui.wpf
             string reportMsg = "";
             if (_elt != null)
             {
-                SytaZoElement ea = new sytazo.app.SytaZoElement();
+                SytaZoElement sytaZoElement = new sytazo.app.SytaZoElement();
                 if (this._menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC)
                 {
-                    ea.updateSysMLstereotypes(this._repo, _elt, _sysmlMapping, ct);
+                    sytaZoElement.updateSysMLstereotypes(this._repo, _elt, _sysmlMapping, ct);
                 }
                 else if (this._menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC_CLEAR)
                 {
-                    ea.clearPartStereotypes(this._repo, _elt, ct);
+                    sytaZoElement.clearPartStereotypes(this._repo, _elt, ct);
                 }
-                ea = null;
+                sytaZoElement = null;
                 reportMsg = _messageManager.getConfirmationMessage(_elt, _menu);
             }
             else if (_pkg != null)
             {
-                SytaZoPackage ea = new sytazo.app.SytaZoPackage();
+                SytaZoPackage sytaZoPackage = new sytazo.app.SytaZoPackage();
                 if (this._menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC)
                 {
-                    ea.updateSysMLstereotypes(this._repo, _pkg, _sysmlMapping, ct);
+                    sytaZoPackage.updateSysMLstereotypes(this._repo, _pkg, _sysmlMapping, ct);
                 }
                 else if (this._menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC_CLEAR)
                 {
-                    ea.clearPartStereotypes(this._repo,_pkg, ct);
+                    sytaZoPackage.clearPartStereotypes(this._repo,_pkg, ct);
                 }
-                ea = null;
+                sytaZoPackage = null;
                 reportMsg = _messageManager.getConfirmationMessage(_pkg, _menu);
             }
             else if (_diag != null)
             {
-                SytaZoDiagram ea = new sytazo.app.SytaZoDiagram();
+                SytaZoDiagram sytaZoDiagram = new sytazo.app.SytaZoDiagram();
                 if (this._menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC)
                 {
-                    ea.updateSysMLstereotypes(this._repo, _diag, _sysmlMapping, ct);
+                    sytaZoDiagram.updateSysMLstereotypes(this._repo, _diag, _sysmlMapping, ct);
                 }
                 else if (this._menu == SytaZoFeaturesMenu.SYSML_IBD_SYNC_CLEAR)
                 {
-                    ea.clearPartStereotypes(this._repo, _diag, ct);
+                    sytaZoDiagram.clearPartStereotypes(this._repo, _diag, ct);
                 }
-                ea = null;
+                sytaZoDiagram = null;
                 reportMsg = _messageManager.getConfirmationMessage(_diag, _menu);
             }
             _isThreadRunning = false;

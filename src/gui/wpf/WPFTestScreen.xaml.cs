@@ -34,7 +34,7 @@ namespace sytazo.gui.wpf
 
         private void UpdateTextBlock(object sender, System.Windows.RoutedEventArgs e)
         {
-            visiblePwd.Text = inputTextBox3.Password;
+            visiblePwd.Text = inputPasswordBox.Password;
         }
         #endregion
 
