@@ -292,10 +292,10 @@ namespace sytazo.gui.wpf
 
                  if (!(_diagFullPathList.ContainsKey(res.Diagram_ID)))
                  {
-                    var theApp = new SytaZoDiagram();
+                    var sytaZoDiagram = new SytaZoDiagram();
 
                     var theDiagram = _repo.GetDiagramByID(res.Diagram_ID);
-                    string newfullPath =  theApp.getFullPath(_repo, theDiagram);
+                    string newfullPath =  sytaZoDiagram.getFullPath(_repo, theDiagram);
                     LoggerManager.Instance.DebugWriteLn(" displayFullPath new fullpath: " + newfullPath);
                     LoggerManager.Instance.DebugWriteLn($" displayFullPath fullpathl length: {newfullPath.Length}");
                     if (newfullPath.Length > 190)
