@@ -391,7 +391,7 @@ namespace sytazo.app
                                 
                                 // Create result diagram
                                 EA.Package pkg = repository.GetPackageByID(diagram.PackageID);
-                                Object objDiag = pkg.Diagrams.AddNew("sytaZo Compare Results " + DateTime.Now.ToString("yyyyMMdd-HHmmss"), xDiagram.Type.ToString());
+                                Object objDiag = pkg.Diagrams.AddNew("sytaZo Compare Results " + DateTime.Now.ToString("yyyyMMdd-HHmmss"), xDiagram.Type);
                                 EA.Diagram diagramCompare = (EA.Diagram)objDiag;
                                 diagramCompare.Stereotype = xDiagram.Stereotype;
                                 diagramCompare.Update();

@@ -38,9 +38,7 @@ namespace sytazo.app
 
         public string getPackageTree(EA.Package pkg, EA.Repository repo)
         {
-            string myTreeIDs = "";
-
-            myTreeIDs = QueryManager.Instance.getPackageBranchIDs(repo, pkg.PackageGUID);
+            string myTreeIDs = QueryManager.Instance.getPackageBranchIDs(repo, pkg.PackageGUID);
             if (!string.IsNullOrEmpty(myTreeIDs))
             {
                 myTreeIDs += ",";

@@ -68,17 +68,17 @@ namespace sytazo.app
                     ", SortSubElements: " + _sortbyparams.SortSubElements.ToString() +
                     "-- Generate Alias settings --" +
                     " IsTextPrefixSelected: " + _genaliasparams.IsTextPrefixSelected.ToString() +
-                    ", PrefixText: " + _genaliasparams.PrefixText.ToString() +
+                    ", PrefixText: " + _genaliasparams.PrefixText +
                     ", IsElementTypePrefixSelected: " + _genaliasparams.IsElementTypePrefixSelected.ToString() +
                     ", IsElementTypeAndTextPrefixSelected: " + _genaliasparams.IsElementTypeAndTextPrefixSelected.ToString() +
                     ", IsTextSuffixSelected: " + _genaliasparams.IsTextSuffixSelected.ToString() +
-                    ", SuffixText: " + _genaliasparams.SuffixText.ToString() +
+                    ", SuffixText: " + _genaliasparams.SuffixText +
                     ", IsElementTypeSuffixSelected: " + _genaliasparams.IsElementTypeSuffixSelected.ToString() +
                     ", IsElementTypeAndTextSuffixSelected: " + _genaliasparams.IsElementTypeAndTextSuffixSelected.ToString() +
                     ", AutoLeadingZerosEnabled: " + _genaliasparams.AutoLeadingZerosEnabled.ToString() +
                     ", LeadingZeros: " + _genaliasparams.LeadingZeros.ToString() +
                     ", StartingNumber: " + _genaliasparams.StartingNumber.ToString() +
-                    ", SelectedObjectType: " + _genaliasparams.SelectedObjectType.ToString() +
+                    ", SelectedObjectType: " + _genaliasparams.SelectedObjectType +
                     ", ElementsOption: " + _genaliasparams.ElementsOption.ToString() +
                     "-- Breadcrumb settings --" +
                     " Composite Elements Enabled: " + _bcrumbparams.IsCompositeElementsEnabled.ToString() +

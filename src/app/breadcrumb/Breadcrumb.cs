@@ -215,7 +215,7 @@ namespace sytazo.app.breadcrumb
                 textElement.Update();
                 sytazo.tools.sql.QueryManager.Instance.updateobjectPData_eaGUID(repository, d.DiagramID.ToString(), textElement.ElementGUID, 1);
                 EA.DiagramObject diagObject = diagram.DiagramObjects.AddNew("l=210;r=" + objwidth + ";t=" + objY + ";b=-" + (objY + 10), "");
-                diagObject.Style = "BFol=16711680;";
+                diagObject.Style = "BFol=" + (int)common.ColourRefType.BLUE + ";";
                 diagObject.ElementID = textElement.ElementID;
                 diagObject.Update();
 

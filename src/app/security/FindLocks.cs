@@ -101,7 +101,7 @@ namespace sytazo.app.security
                         string userID = locksNodes[i].SelectSingleNode(userIDColumn).InnerText;
                         if (!string.IsNullOrEmpty(userID))
                         {
-                            if(userID != repository.GetCurrentLoginUser(true).ToString())
+                            if(userID != repository.GetCurrentLoginUser(true))
                                 return true;
                         }
                     }

@@ -660,7 +660,7 @@ namespace sytazo.app.sorting
                     {
                         if (usePrefixType)
                         {
-                            strnum = item.Type.ToString();
+                            strnum = item.Type;
                         }
                         if ((prefixText != null) || (prefixText != ""))
                         {
@@ -698,7 +698,7 @@ namespace sytazo.app.sorting
                         }
                         if (useSuffixType)
                         {
-                            strnum += item.Type.ToString();
+                            strnum += item.Type;
                         }
 
                         item.Alias = strnum;
@@ -1022,16 +1022,16 @@ namespace sytazo.app.sorting
 
                         if (sortingCriteria == SortingCriteriaType.SORT_ALIAS)
                         {
-                            nbSeparator = item.Alias.ToString().IndexOf(".");
+                            nbSeparator = item.Alias.IndexOf(".");
                             try
                             {
-                                firstString = StringUtils.Instance.extractIntAndString(item.Alias.ToString().Substring(0, nbSeparator)).y;
+                                firstString = StringUtils.Instance.extractIntAndString(item.Alias.Substring(0, nbSeparator)).y;
                             }
                             catch
                             {
                                 firstString = 0;
                             }
-                            int.TryParse(item.Alias.ToString().Substring(nbSeparator + 1), out int last);
+                            int.TryParse(item.Alias.Substring(nbSeparator + 1), out int last);
                             tmpQ.t = firstString;
                             tmpQ.x = last;
                         }
@@ -1428,9 +1428,9 @@ namespace sytazo.app.sorting
             {
                 if (this.sortingCriteria == SortingCriteriaType.SORT_ALIAS)
                 {
-                    if (Regex.Match(elt.Alias.ToString(), @"^\D*\d*\.\d*$", RegexOptions.IgnoreCase).Success)
+                    if (Regex.Match(elt.Alias, @"^\D*\d*\.\d*$", RegexOptions.IgnoreCase).Success)
                     {
-                        LoggerManager.Instance.DebugWrite(" -> ADDED numbering seq element " + elt.Name + " value : " + elt.Alias.ToString());
+                        LoggerManager.Instance.DebugWrite(" -> ADDED numbering seq element " + elt.Name + " value : " + elt.Alias);
                         newList.Add(elt);
                     }
                 }
@@ -1473,7 +1473,7 @@ namespace sytazo.app.sorting
             {
                 if (this.sortingCriteria == SortingCriteriaType.SORT_ALIAS)
                 {
-                    if (Int32.TryParse(elt.Alias.ToString(), out intValue))
+                    if (Int32.TryParse(elt.Alias, out intValue))
                     {
                         LoggerManager.Instance.DebugWrite(" -> ADDED int element " + elt.Name + " value : " + intValue.ToString());
                         newList.Add(elt);
@@ -1481,7 +1481,7 @@ namespace sytazo.app.sorting
                 }
                 else if (this.sortingCriteria == SortingCriteriaType.SORT_STEREOTYPE)
                 {
-                    if (Int32.TryParse(elt.Stereotype.ToString(), out intValue))
+                    if (Int32.TryParse(elt.Stereotype, out intValue))
                     {
                         LoggerManager.Instance.DebugWrite(" -> ADDED int element " + elt.Name + " value : " + intValue.ToString());
                         newList.Add(elt);
@@ -1490,7 +1490,7 @@ namespace sytazo.app.sorting
                 else if (this.sortingCriteria == SortingCriteriaType.SORT_TV)
                 {
                     EA.TaggedValue tv = (EA.TaggedValue)elt.TaggedValues.GetByName(optional1);
-                    if (Int32.TryParse(tv.Value.ToString(), out intValue))
+                    if (Int32.TryParse(tv.Value, out intValue))
                     {
                         LoggerManager.Instance.DebugWrite("Added int element " + elt.Name + " value : " + intValue.ToString());
                         newList.Add(elt);
@@ -1498,7 +1498,7 @@ namespace sytazo.app.sorting
                 }
                 else if (this.sortingCriteria == SortingCriteriaType.SORT_NAME)
                 {
-                    if (Int32.TryParse(elt.Name.ToString(), out intValue))
+                    if (Int32.TryParse(elt.Name, out intValue))
                     {
                         LoggerManager.Instance.DebugWrite(" -> ADDED int element " + elt.Name + " value : " + intValue.ToString());
                         newList.Add(elt);
