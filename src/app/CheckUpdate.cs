@@ -71,7 +71,7 @@ namespace sytazo.app
 
             if (verFromWeb != "")
             {
-                string prod_version = "2.0.1";
+                string prod_version = common.Constants.VERSION;
                 if (prod_version != "")
                 {
                     Version newVersion;

@@ -86,7 +86,7 @@ namespace sytazo.app
                     string colsrcStereotype = QueryManager.Instance.dbmsManager.formatColumnName("srcStereotype");
                     string colsrcName = QueryManager.Instance.dbmsManager.formatColumnName("srcName");
                     string colsrcAlias = QueryManager.Instance.dbmsManager.formatColumnName("srcAlias");
-                    string colsrcPgkName = QueryManager.Instance.dbmsManager.formatColumnName("srcPkgName");
+                    string colsrcPkgName = QueryManager.Instance.dbmsManager.formatColumnName("srcPkgName");
                     string coltargetType = QueryManager.Instance.dbmsManager.formatColumnName("targetType");
                     string coltargetStereotype = QueryManager.Instance.dbmsManager.formatColumnName("targetStereotype");
                     string coltargetName = QueryManager.Instance.dbmsManager.formatColumnName("targetName");
@@ -118,7 +118,7 @@ namespace sytazo.app
                     linkState.Add(links[i].SelectSingleNode(colsrcStereotype).InnerText);
                     linkState.Add(links[i].SelectSingleNode(colsrcName).InnerText);
                     linkState.Add(links[i].SelectSingleNode(colsrcAlias).InnerText);
-                    linkState.Add(links[i].SelectSingleNode(colsrcPgkName).InnerText);
+                    linkState.Add(links[i].SelectSingleNode(colsrcPkgName).InnerText);
                     linkState.Add(links[i].SelectSingleNode(coltargetType).InnerText);
                     linkState.Add(links[i].SelectSingleNode(coltargetStereotype).InnerText);
                     linkState.Add(links[i].SelectSingleNode(coltargetName).InnerText);
@@ -565,12 +565,12 @@ namespace sytazo.app
             
             int rectangleTop    = int.Parse(nodeList[0].SelectSingleNode(QueryManager.Instance.dbmsManager.formatColumnName("//RectTop")).InnerText);
             int rectangleBottom = int.Parse(nodeList[0].SelectSingleNode(QueryManager.Instance.dbmsManager.formatColumnName("//RectBottom")).InnerText);
-            int recangleRight   = int.Parse(nodeList[0].SelectSingleNode(QueryManager.Instance.dbmsManager.formatColumnName("//RectRight")).InnerText);
+            int rectangleRight   = int.Parse(nodeList[0].SelectSingleNode(QueryManager.Instance.dbmsManager.formatColumnName("//RectRight")).InnerText);
             int rectangleLeft   = int.Parse(nodeList[0].SelectSingleNode(QueryManager.Instance.dbmsManager.formatColumnName("//RectLeft")).InnerText);
 
             newDiagramObject.top    = rectangleTop + topOffset;
             newDiagramObject.bottom = rectangleBottom + topOffset;
-            newDiagramObject.right  = recangleRight + rightOffset;
+            newDiagramObject.right  = rectangleRight + rightOffset;
             newDiagramObject.left   = rectangleLeft + rightOffset;
             newDiagramObject.BorderColor = borderColor;
             newDiagramObject.FontColor = fontColor;

@@ -23,15 +23,14 @@ namespace sytazo.app.findindiagram
 			foundDiagramConnectorIDList_Link.Clear();
 
             string nodeName = QueryManager.Instance.dbmsManager.formatColumnName("//Row");
-            string colName1 = QueryManager.Instance.dbmsManager.formatColumnName("//DiagramID");
-            string colName2 = QueryManager.Instance.dbmsManager.formatColumnName("//ConnectorID");
+            string diagramIDColumn = QueryManager.Instance.dbmsManager.formatColumnName("//DiagramID");
 
             // Find in all diagrams
             string linksInDiagramsXML_StrResult = QueryManager.Instance.getDiagramID_DiagramLinks_fromConnectorID(repo, connect.ConnectorID);
 
             XmlDocument idDoc_Links = new XmlDocument();
             idDoc_Links.LoadXml(linksInDiagramsXML_StrResult);
-            XmlNodeList idDiagramIDs_Links = idDoc_Links.SelectNodes(colName1);
+            XmlNodeList idDiagramIDs_Links = idDoc_Links.SelectNodes(diagramIDColumn);
 
             if (idDiagramIDs_Links.Count > 0)
             {
@@ -70,10 +69,10 @@ namespace sytazo.app.findindiagram
             foundDiagramObjIDList_Flow.Clear();
 
             string nodeName = QueryManager.Instance.dbmsManager.formatColumnName("//Row");
-            string colName1 = QueryManager.Instance.dbmsManager.formatColumnName("//DiagramID");
-            string colName2 = QueryManager.Instance.dbmsManager.formatColumnName("//Diagram_ID");
-            string colName3 = QueryManager.Instance.dbmsManager.formatColumnName("//Object_ID");
-            string colName4 = QueryManager.Instance.dbmsManager.formatColumnName("//ConnectorID");
+            string diagramIDColumn = QueryManager.Instance.dbmsManager.formatColumnName("//DiagramID");
+            string diagram_IDColumn = QueryManager.Instance.dbmsManager.formatColumnName("//Diagram_ID");
+            string objectIDColumn = QueryManager.Instance.dbmsManager.formatColumnName("//Object_ID");
+            string connectorIDColumn = QueryManager.Instance.dbmsManager.formatColumnName("//ConnectorID");
 
             if (elt.ElementID > 0)
             {
@@ -82,7 +81,7 @@ namespace sytazo.app.findindiagram
 
                 XmlDocument idDoc_Links = new XmlDocument();
                 idDoc_Links.LoadXml(linksInDiagramsXML_StrResult);
-                XmlNodeList idDiagramIDsLinks = idDoc_Links.SelectNodes(colName2);
+                XmlNodeList idDiagramIDsLinks = idDoc_Links.SelectNodes(diagram_IDColumn);
 
                 //
                 //Found in diagrams
@@ -109,8 +108,8 @@ namespace sytazo.app.findindiagram
 
                 XmlDocument idDoc_Classifier = new XmlDocument();
                 idDoc_Classifier.LoadXml(classifierInDiagramsXML_StrResult);
-                XmlNodeList idDiagramIDsClassifier = idDoc_Classifier.SelectNodes(colName2);
-                XmlNodeList idObjectIDsClassifier = idDoc_Classifier.SelectNodes(colName3);
+                XmlNodeList idDiagramIDsClassifier = idDoc_Classifier.SelectNodes(diagram_IDColumn);
+                XmlNodeList idObjectIDsClassifier = idDoc_Classifier.SelectNodes(objectIDColumn);
 
                 if (idDiagramIDsClassifier.Count > 0)
                 {
@@ -151,8 +150,8 @@ namespace sytazo.app.findindiagram
                             string itemflows_StrResult = QueryManager.Instance.getDiagramID_DiagramLinks_fromConnectorID(repo, connectorID );
                             XmlDocument idDoc_IFlow = new XmlDocument();
                             idDoc_IFlow.LoadXml(itemflows_StrResult);
-                            XmlNodeList idDiagramIDs_IFlow = idDoc_IFlow.SelectNodes(colName1);
-                            XmlNodeList idConnectorIDs_IFlow = idDoc_IFlow.SelectNodes(colName4);
+                            XmlNodeList idDiagramIDs_IFlow = idDoc_IFlow.SelectNodes(diagramIDColumn);
+                            XmlNodeList idConnectorIDs_IFlow = idDoc_IFlow.SelectNodes(connectorIDColumn);
 
                             if (idDiagramIDs_IFlow.Count > 0)
                             {
@@ -188,7 +187,7 @@ namespace sytazo.app.findindiagram
 
                     XmlDocument idDoc_LinksClassifier = new XmlDocument();
                     idDoc_LinksClassifier.LoadXml(linksInDiagramsClassifierXML_StrResult);
-                    XmlNodeList idDiagramIDs_LinksClassifier = idDoc_LinksClassifier.SelectNodes(colName2);
+                    XmlNodeList idDiagramIDs_LinksClassifier = idDoc_LinksClassifier.SelectNodes(diagram_IDColumn);
 
                     if (idDiagramIDs_LinksClassifier.Count > 0)
                     {
@@ -214,7 +213,7 @@ namespace sytazo.app.findindiagram
 
                     XmlDocument idDoc_Links_IA = new XmlDocument();
                     idDoc_Links_IA.LoadXml(linksInDiagramsXML_StrResult_IA);
-                    XmlNodeList idDiagramIDsLinks_IA = idDoc_Links_IA.SelectNodes(colName2);
+                    XmlNodeList idDiagramIDsLinks_IA = idDoc_Links_IA.SelectNodes(diagram_IDColumn);
 
                     if (idDiagramIDsLinks_IA.Count > 0)
                     {
@@ -233,7 +232,7 @@ namespace sytazo.app.findindiagram
                                 {
                                     string boundaryObjID = QueryManager.Instance.getImgAssetBoundaryObjID(repo, objStyle_Result, tmpDiagID);
                                     idDoc_Links_IA.LoadXml(boundaryObjID);
-                                    XmlNodeList idBoundaryObjectIDs = idDoc_Links_IA.SelectNodes(colName3);
+                                    XmlNodeList idBoundaryObjectIDs = idDoc_Links_IA.SelectNodes(objectIDColumn);
 
                                     if (idBoundaryObjectIDs.Count > 0)
                                     {
@@ -263,7 +262,7 @@ namespace sytazo.app.findindiagram
                             linksInDiagramsXML_StrResult = QueryManager.Instance.findInAllDiagrams(repo, _imgAsset.ElementID);
                             XmlDocument nodeIDsDoc = new XmlDocument();
                             nodeIDsDoc.LoadXml(linksInDiagramsXML_StrResult);
-                            XmlNodeList nodeIDsDiags = nodeIDsDoc.SelectNodes(colName2);
+                            XmlNodeList nodeIDsDiags = nodeIDsDoc.SelectNodes(diagram_IDColumn);
 
                             if (nodeIDsDiags.Count > 0)
                             {
