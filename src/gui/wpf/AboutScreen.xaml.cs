@@ -13,8 +13,8 @@ namespace sytazo.gui.wpf
 {
     public partial class AboutScreen
     {
-        private readonly string _sytazoVersion = "2.0.1";
-        private readonly string _sytazoBuild = "2501-1";
+        private readonly string _sytazoVersion = common.Constants.VERSION;
+        private readonly string _sytazoBuild = common.Constants.BUILD;
         private readonly LinksManager _linksManager;
 
         public AboutScreen(bool DonateEnabled)

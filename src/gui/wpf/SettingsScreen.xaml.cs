@@ -84,12 +84,12 @@ namespace sytazo.gui.wpf
         /// <summary>
         /// sytaZo current version
         /// </summary>
-        private string _sytazoVersion = "2.0.1";
+        private string _sytazoVersion = Constants.VERSION;
 
         /// <summary>
         /// sytaZo current build id
         /// </summary>
-        private string _sytazoBuild = "2501-1";
+        private string _sytazoBuild = Constants.BUILD;
 
         /// <summary>
         /// Settings manager
